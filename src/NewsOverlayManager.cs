@@ -15,10 +15,11 @@ public class NewsOverlayManager : MonoBehaviour {
     }
 
 	public void show() {
+        NoodleNewsClient.ShowNewsOverlay();
     }
 
     public void hide(){
-        
+        NoodleNewsClient.HideNewsOverlay();
     }
 
     public void NewsOpened(){

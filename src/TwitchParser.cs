@@ -78,6 +78,8 @@ public class TwitchParser : MonoBehaviour {
     public void beginNewTurn()
     {
         timer = 0f;
+        votes.Clear();
+        resetPlayerTurnVotes();
         voteWidget.clear();
         playingTurn = true;
     }

@@ -75,6 +75,7 @@ namespace IxnoNia
                     Haptics.GetComponent<Collider>().enabled = true;
                     }
                 VersusTutorialButton.GetComponent<Collider>().enabled = true;
+                SwitchColor.GetComponent<Collider>().enabled = true;
                 IronSource.Agent.setConsent(trackingAllowed);
 			});
 

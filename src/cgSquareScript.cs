@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class cgSquareScript : MonoBehaviour {
+	public enum Look { start, legalMoveTo, recentMove, checkedPiece, selectedPiece, tookPiece }
+
+	public cgChessBoardScript board;
+	public byte cell;
+	public SpriteRenderer myRenderer;
+
+	public Color startColor;
+	public Color legalMoveToColor;
+	public Color recentMoveColor;
+	public Color checkedPieceColor;
+	public Color selectedPieceColor;
+	public Color tookPieceColor;
+
+	public void setLook(Look look) {
+		Color[] colors = { startColor, legalMoveToColor, recentMoveColor, checkedPieceColor, selectedPieceColor, tookPieceColor };
+		myRenderer.color = colors[(int)look];
+	}
+
+	void OnMouseDown() {
+		board.touchCell(cell);
+	}
+}
