@@ -65,7 +65,7 @@ public static class LeanTween
         foreach (LTDescr d in tweens.ToArray())
         {
             if (!tweens.Contains(d)) continue;  // cancelled by an earlier callback
-            if (!EngineLoop.objects.Contains(d.go)) { tweens.Remove(d); continue; }
+            if (d.go == null) { tweens.Remove(d); continue; }  // destroyed
             if (!d.step(Time.deltaTime)) continue;
             tweens.Remove(d);
             d.onComplete?.Invoke();
