@@ -95,8 +95,10 @@ public class cgChessBoardScript : MonoBehaviour {
 			updateRemainingAttemptsText();
 			return;
 		}
-		bool sameSeed = mode == "daily" || mode == "weekly";
+		bool sameSeed = mode == "daily" || mode == "weekly", remain = legalMovesRemain;
 		newBoard(sameSeed ? currentlyLoadedSeed : freshSeed(), freshSpread());
+		// the game over screen reads the finished game's value after the restart (its interstitial)
+		legalMovesRemain = remain;
 		NoodleFlurryHandler.StartGame(mode);
 	}
 

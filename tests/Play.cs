@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the host does, on a fresh data folder, and drives it by the host's commands.
+public static class Play
+{
+	public static void Start(bool firstLaunch = false, bool gdpr = false)
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA", Directory.CreateTempSubdirectory("game").FullName);
+		Environment.SetEnvironmentVariable("GAME_GDPR", gdpr ? "1" : null);
+		if (!firstLaunch)
+		{
+			EngineLoop.Reset();
+			PlayerPrefs.SetInt("firstLaunch", 1);
+			PlayerPrefs.Save();
+		}
+		Relaunch();
+	}
+
+	// the app started again on the same data folder
+	public static void Relaunch()
+	{
+		EngineLoop.Reset();
+		NoodleBackHandler.backHandlerInstance = null;
+		Scene.Build();
+		EngineLoop.Load();
+		EngineLoop.Run(.5f);
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach (string command in commands) Program.Execute(command);
+	}
+
+	public static GameObject Find(string name) { return EngineLoop.Find(name); }
+
+	public static string Text(string name) { return Find(name).GetComponent<TMPro.TextMeshPro>().text; }
+
+	public static bool Said(string text) { return EngineLoop.said.Any(line => line.Contains(text)); }
+
+	public static cgChessBoardScript Board { get { return Find("board").GetComponent<cgChessBoardScript>(); } }
+
+	// the player's first legal move on the board shown, touched square by square
+	public static cgSimpleMove PlayAnyMove()
+	{
+		cgSimpleMove move = Board.theBoard.findLegalMoves(Board.theBoard.whiteTurnToMove)[0];
+		Do("tap " + cgGlobal.CellNameFromIndex(move.from), "tap " + cgGlobal.CellNameFromIndex(move.to));
+		return move;
+	}
+}

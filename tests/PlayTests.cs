@@ -1,0 +1,230 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+	static bool On(string name) { var go = Play.Find(name); return go.activeInHierarchy && go.transform.lossyScale.y != 0; }
+
+	static void GotIt() { Play.Do("tap gotit", "wait 2", "tap gotit", "wait 2"); }
+
+	// a fresh game of that mode, its tutorial read
+	static cgChessBoardScript Mode(string mode, bool gdpr = false)
+	{
+		Play.Start(gdpr: gdpr);
+		Play.Do("wait 3", "tap " + mode, "wait 2");
+		GotIt();
+		return Play.Board;
+	}
+
+	// a move of white after which the game goes on whatever the computer answers
+	static cgSimpleMove SafeMove()
+	{
+		var board = Play.Board.theBoard;
+		return board.findLegalMoves(true).First(m =>
+		{
+			board.move(m);
+			var replies = board.findLegalMoves(false);
+			bool on = replies.Count > 0 && replies.All(r => { board.move(r); bool any = board.findLegalMoves(true).Count > 0; board.revertLastMove(); return any; });
+			board.revertLastMove();
+			return on;
+		});
+	}
+
+	static void Tap(params int[] cells) { Play.Do(cells.Select(c => "tap " + cgGlobal.CellNameFromIndex(c)).ToArray()); }
+
+	static void Move() { var m = SafeMove(); Tap(m.from, m.to); }
+
+	// one move and the answer, the surrender tutorial read
+	static void Opening()
+	{
+		Move();
+		Play.Do("wait 1");
+		GotIt();
+	}
+
+	// white mates at once by a rook taking on the back rank, where a black piece of the game stands
+	static void Mate()
+	{
+		var b = Play.Board;
+		int c = Enumerable.Range(56, 6).First(i => b.theBoard.squares[i] < 0 && b.theBoard.squares[i] > -6);
+		var s = new sbyte[64];
+		s[23] = 6; s[c - 56] = 4; s[c] = -2; s[54] = s[55] = -1; s[63] = -6;
+		b.theBoard = new cgBoard(s, true);
+		Tap(c - 56, c);
+	}
+
+	[Fact]
+	public void J1_FirstLaunchQuiz()
+	{
+		Play.Start(firstLaunch: true);
+		Assert.True(On("question"));
+		Play.Do("tap what", "wait 1", "tap what1", "wait 1", "tap what2", "wait 1");
+		Assert.True(On("question"));
+		Play.Do("tap bad", "wait 1");
+		Assert.True(On("bad1") && !On("question"));
+		Play.Do("tap bad1", "wait 1", "tap bad2", "wait 2");
+		Assert.Equal("ranked", Play.Text("mode"));
+		Assert.False(On("quiz") || On("main menu"));
+		Assert.Equal(1, PlayerPrefs.GetInt("firstLaunch"));
+		Play.Relaunch();
+		Play.Do("wait 3");
+		Assert.True(On("ranked") && !On("question"));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J2_PrivacyConsent()
+	{
+		Play.Start(gdpr: true);
+		Assert.True(Play.Said("[privacy] consent popup shown") && On("GDPR"));
+		Play.Do("tap options", "wait 2");
+		Assert.Equal(-6.5f, Play.Find("options menu").transform.localPosition.y);
+		Play.Do("consent no", "tap options", "wait 2");
+		Assert.Equal(0f, Play.Find("options menu").transform.localPosition.y, 2);
+		Assert.False(Play.Said("[analytics] session started"));
+		Assert.True(Play.Said("[news] session started (google, tracking refused)"));
+		Assert.True(Play.Said("[ad] ads consent refused") && Play.Said("[ad] ads started"));
+		Play.Start();
+		Assert.True(Play.Said("[analytics] session started") && Play.Said("[ad] ads consent given"));
+		Assert.False(Play.Said("consent popup") || On("GDPR"));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J3_StartMode()
+	{
+		Play.Start();
+		Play.Do("tap ranked");
+		Assert.True(Play.Text("mode") == "" && On("main menu"));
+		foreach (string mode in new[] { "ranked", "daily", "weekly", "freeplay", "versus" })
+		{
+			Play.Relaunch();
+			Play.Do("wait 3");
+			Assert.False(Play.Said("banner shown"));
+			Play.Do("tap " + mode);
+			Assert.Equal(mode, Play.Text("mode"));
+			Assert.False(On("main menu"));
+			Assert.True(Play.Board.theBoard.squares[4] == 6 && Play.Board.theBoard.squares[60] == -6);
+			Assert.Equal(mode == "freeplay" || mode == "versus", On("DifficultySlider"));
+			Assert.True(Play.Said("[ad] banner shown"));
+		}
+		Play.Do("tap menu", "tap quit");
+		Assert.True(On("main menu") && Play.Said("[ad] banner hidden"));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J4_MovesByTouch()
+	{
+		var b = Mode("ranked");
+		var move = SafeMove();
+		Tap(move.from);
+		var palette = Play.Find("Palette").GetComponent<ColorPalette>();
+		var legal = palette.palettes[palette.curPalette].tileLegalMove;
+		var targets = b.theBoard.findLegalMoves(true).Where(m => m.from == move.from).Select(m => (int)m.to).ToList();
+		for (int i = 0; i < 64; i++) Assert.Equal(targets.Contains(i), b.squares[i].myRenderer.color.Equals(legal));
+		Tap(move.to);
+		Play.Do("wait 1");
+		Assert.True(Play.Said("[sound] playerMove") && Play.Said("[sound] computer"));
+		Assert.Equal(2, b.theBoard.moves.Count);
+		GotIt();
+		Move();
+		Play.Do("back", "wait 2");
+		Assert.Equal(3, b.theBoard.moves.Count);
+		Play.Do("tap resume", "wait 1");
+		Assert.Equal(4, b.theBoard.moves.Count);
+		Mate();
+		Assert.True(Play.Said("[sound] playerCheck") && On("taken black") && On("game over"));
+		Assert.False(b.legalMovesRemain);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J5_GameOverScreen()
+	{
+		foreach (string mode in new[] { "ranked", "daily" })
+		{
+			var b = Mode(mode);
+			Opening();
+			Mate();
+			Assert.True(On("game over") && !On("line1"));
+			Play.Do("wait 2.5");
+			Assert.True(On("line1") && !On("line2"));
+			Assert.Equal("you win!", Play.Text("line1"));
+			Play.Do("wait 1");
+			Assert.True(On("line2") && !On("line3"));
+			Play.Do("wait 2", "tap continue");
+			Assert.False(On("game over"));
+			Assert.True(Play.Said("[ad] interstitial shown"));
+			if (mode == "ranked") Assert.Empty(b.theBoard.moves);
+			else Assert.Equal("2 attempts remaining", Play.Text("attempts"));
+		}
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J6_UndoAndVideos()
+	{
+		var b = Mode("ranked");
+		Opening();
+		Play.Do("tap undo");
+		Assert.Empty(b.theBoard.moves);
+		Assert.Equal("• undo (19)", Play.Text("undo"));
+		Assert.True(Play.Said("[sound] undo"));
+		b.setUndosAvailable(0);
+		Assert.Equal("• watch a video for 4 undos", Play.Text("undo"));
+		Play.Do("tap undo", "wait 1");
+		Assert.True(Play.Said("[ad] rewarded video shown"));
+		Assert.Equal("• undo (4)", Play.Text("undo"));
+		Play.Relaunch();
+		Play.Do("tap ranked", "wait 2");
+		Assert.True(On("undo tutorial 1"));
+		GotIt();
+		Assert.Equal("• undo (20)", Play.Text("undo"));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J7_Surrender()
+	{
+		Mode("ranked");
+		Move();
+		Assert.True(On("surrender tutorial 1"));
+		Play.Do("wait 1");
+		GotIt();
+		Play.Do("tap menu", "tap surrender");
+		Assert.True(On("game over") && Play.Said("[sound] lossSolo"));
+		Play.Do("wait 1");
+		Assert.Equal("you surrendered", Play.Text("line1"));
+		Play.Do("wait 4", "tap continue");
+		Move();
+		Assert.False(On("surrender tutorial 1"));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void UndoRefusedAtNone()
+	{
+		var b = Mode("ranked", gdpr: true);
+		Opening();
+		b.setUndosAvailable(0);
+		Play.Do("tap undo", "wait 1");
+		Assert.Equal(2, b.theBoard.moves.Count);
+		Assert.Equal("• undo (0)", Play.Text("undo"));
+		Assert.False(Play.Said("[sound] undo") || Play.Said("rewarded video"));
+	}
+
+	[Fact]
+	public void SavedGameResumes()
+	{
+		var b = Mode("ranked");
+		Opening();
+		var squares = (sbyte[])b.theBoard.squares.Clone();
+		Play.Do("tap menu", "tap quit");
+		Play.Relaunch();
+		Play.Do("tap ranked");
+		Assert.Equal(squares, Play.Board.theBoard.squares);
+		Assert.Equal(2, Play.Board.theBoard.moves.Count);
+	}
+}
