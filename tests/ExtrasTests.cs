@@ -5,8 +5,6 @@ using Xunit;
 
 public class ExtrasTests
 {
-	static bool On(string name) { var go = Play.Find(name); return go.activeInHierarchy && go.transform.lossyScale.y != 0; }
-
 	static float Y(string name) { return Play.Find(name).transform.localPosition.y; }
 
 	static string Chat(cgSimpleMove m) { return cgGlobal.CellNameFromIndex(m.from) + "-" + cgGlobal.CellNameFromIndex(m.to); }
@@ -24,15 +22,15 @@ public class ExtrasTests
 		Assert.Contains("$0.99", Play.Text("buyundos"));
 		Play.Do("tap options", "wait 1", "tap unlock", "tap buyundos");
 		Assert.True(Play.Said("[store] purchase of funlock failed: unpaid") && Play.Said("[store] purchase of undopurchase failed: unpaid"));
-		Assert.True(On("unlock"));
+		Assert.True(Play.On("unlock"));
 		Assert.Equal("• undo", Play.Text("undo"));
 		Prime31.GoogleIAB.markBoughtForTest("funlock");
 		Prime31.GoogleIAB.markBoughtForTest("undopurchase");
 		Play.Do("tap unlock", "tap buyundos");
-		Assert.False(On("unlock"));
+		Assert.False(Play.On("unlock"));
 		Assert.Equal("• undo (120)", Play.Text("undo"));
 		Play.Relaunch();
-		Assert.False(On("unlock"));
+		Assert.False(Play.On("unlock"));
 		Play.Do("wait 3", "tap ranked");
 		Assert.Equal("• undo (120)", Play.Text("undo"));
 		Assert.Empty(EngineLoop.errors);
@@ -87,7 +85,7 @@ public class ExtrasTests
 		for (int i = 0; i < 6; i++) Play.Do("tap SwitchColor");
 		Assert.Equal(theme, Camera.main.backgroundColor);
 		Play.Do("tap ok", "wait 1");
-		Assert.True(On("ranked"));
+		Assert.True(Play.On("ranked"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -96,22 +94,22 @@ public class ExtrasTests
 	{
 		Play.Start();
 		Play.Do("wait 3", "tap ranked", "wait 2");
-		Assert.True(On("ranked tutorial 1") && !On("ranked tutorial 2"));
+		Assert.True(Play.On("ranked tutorial 1") && !Play.On("ranked tutorial 2"));
 		Play.Do("tap gotit", "wait 2");
-		Assert.True(On("ranked tutorial 2") && !On("ranked tutorial 1"));
+		Assert.True(Play.On("ranked tutorial 2") && !Play.On("ranked tutorial 1"));
 		Play.Do("back", "wait 2");
-		Assert.False(On("ranked tutorial 2") || On("tutorial fade"));
+		Assert.False(Play.On("ranked tutorial 2") || Play.On("tutorial fade"));
 		Play.PlayAnyMove();
 		Play.Do("wait 2", "tap gotit", "wait 2", "back", "wait 2");
 		foreach (var mode in new[] { "daily", "weekly", "freeplay" })
 		{
 			Play.Do("tap menu", "tap quit", "wait 2", "tap " + mode, "wait 2");
-			Assert.True(On(mode + " tutorial 1"));
+			Assert.True(Play.On(mode + " tutorial 1"));
 			Play.Do("tap gotit", "wait 2", "tap gotit", "wait 2");
 		}
 		Assert.True(Play.Said("achievement unlocked: GPGS_ACHIEVEMENT_ID_23"));
 		Play.Do("tap menu", "tap quit", "wait 2", "tap ranked", "wait 2");
-		Assert.False(On("tutorial fade") || On("ranked tutorial 1"));
+		Assert.False(Play.On("tutorial fade") || Play.On("ranked tutorial 1"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -150,7 +148,7 @@ public class ExtrasTests
 		string png = Path.Combine(Application.temporaryCachePath, "shared img.png");
 		Assert.True(Play.Said("[share] " + png + " I lost a rank 20 board in 0 moves - http"));
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, File.ReadAllBytes(png).Take(8));
-		Assert.True(On("share"));
+		Assert.True(Play.On("share"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -188,7 +186,7 @@ public class ExtrasTests
 		var places = pieces.Select(p => p.transform.localPosition.x).ToArray();
 		Play.Do("wait 3.5");
 		Assert.NotEqual(places, pieces.Select(p => p.transform.localPosition.x));
-		Assert.True(On("leaderboards") && !On("game center leaderboards"));
+		Assert.True(Play.On("leaderboards") && !Play.On("game center leaderboards"));
 		Play.Do("tap options", "wait 1", "tap link", "tap ok", "wait 1");
 		Assert.True(Play.Said("[url] https://www.game-site.example"));
 		Ranked();

@@ -45,10 +45,30 @@ public static class Play
 
 	public static cgChessBoardScript Board { get { return Find("board").GetComponent<cgChessBoardScript>(); } }
 
-	// the player's first legal move on the board shown, touched square by square
+	public static bool On(string name)
+	{
+		GameObject go = Find(name);
+		return go.activeInHierarchy && go.transform.lossyScale.y != 0;
+	}
+
+	// a legal move of the side to move after which the game goes on whatever the answer
+	public static cgSimpleMove SafeMove()
+	{
+		cgBoard board = Board.theBoard;
+		return board.findLegalMoves(board.whiteTurnToMove).First(m =>
+		{
+			board.move(m);
+			var replies = board.findLegalMoves(board.whiteTurnToMove);
+			bool on = replies.Count > 0 && replies.All(r => { board.move(r); bool any = board.findLegalMoves(board.whiteTurnToMove).Count > 0; board.revertLastMove(); return any; });
+			board.revertLastMove();
+			return on;
+		});
+	}
+
+	// that move touched square by square, as the player would
 	public static cgSimpleMove PlayAnyMove()
 	{
-		cgSimpleMove move = Board.theBoard.findLegalMoves(Board.theBoard.whiteTurnToMove)[0];
+		cgSimpleMove move = SafeMove();
 		Do("tap " + cgGlobal.CellNameFromIndex(move.from), "tap " + cgGlobal.CellNameFromIndex(move.to));
 		return move;
 	}

@@ -4,8 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-	static bool On(string name) { var go = Play.Find(name); return go.activeInHierarchy && go.transform.lossyScale.y != 0; }
-
 	static void GotIt() { Play.Do("tap gotit", "wait 2", "tap gotit", "wait 2"); }
 
 	// a fresh game of that mode, its tutorial read
@@ -17,28 +15,12 @@ public class PlayTests
 		return Play.Board;
 	}
 
-	// a move of white after which the game goes on whatever the computer answers
-	static cgSimpleMove SafeMove()
-	{
-		var board = Play.Board.theBoard;
-		return board.findLegalMoves(true).First(m =>
-		{
-			board.move(m);
-			var replies = board.findLegalMoves(false);
-			bool on = replies.Count > 0 && replies.All(r => { board.move(r); bool any = board.findLegalMoves(true).Count > 0; board.revertLastMove(); return any; });
-			board.revertLastMove();
-			return on;
-		});
-	}
-
 	static void Tap(params int[] cells) { Play.Do(cells.Select(c => "tap " + cgGlobal.CellNameFromIndex(c)).ToArray()); }
-
-	static void Move() { var m = SafeMove(); Tap(m.from, m.to); }
 
 	// one move and the answer, the surrender tutorial read
 	static void Opening()
 	{
-		Move();
+		Play.PlayAnyMove();
 		Play.Do("wait 1");
 		GotIt();
 	}
@@ -58,18 +40,18 @@ public class PlayTests
 	public void J1_FirstLaunchQuiz()
 	{
 		Play.Start(firstLaunch: true);
-		Assert.True(On("question"));
+		Assert.True(Play.On("question"));
 		Play.Do("tap what", "wait 1", "tap what1", "wait 1", "tap what2", "wait 1");
-		Assert.True(On("question"));
+		Assert.True(Play.On("question"));
 		Play.Do("tap bad", "wait 1");
-		Assert.True(On("bad1") && !On("question"));
+		Assert.True(Play.On("bad1") && !Play.On("question"));
 		Play.Do("tap bad1", "wait 1", "tap bad2", "wait 2");
 		Assert.Equal("ranked", Play.Text("mode"));
-		Assert.False(On("quiz") || On("main menu"));
+		Assert.False(Play.On("quiz") || Play.On("main menu"));
 		Assert.Equal(1, PlayerPrefs.GetInt("firstLaunch"));
 		Play.Relaunch();
 		Play.Do("wait 3");
-		Assert.True(On("ranked") && !On("question"));
+		Assert.True(Play.On("ranked") && !Play.On("question"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -77,7 +59,7 @@ public class PlayTests
 	public void J2_PrivacyConsent()
 	{
 		Play.Start(gdpr: true);
-		Assert.True(Play.Said("[privacy] consent popup shown") && On("GDPR"));
+		Assert.True(Play.Said("[privacy] consent popup shown") && Play.On("GDPR"));
 		Play.Do("tap options", "wait 2");
 		Assert.Equal(-6.5f, Play.Find("options menu").transform.localPosition.y);
 		Play.Do("consent no", "tap options", "wait 2");
@@ -87,7 +69,7 @@ public class PlayTests
 		Assert.True(Play.Said("[ad] ads consent refused") && Play.Said("[ad] ads started"));
 		Play.Start();
 		Assert.True(Play.Said("[analytics] session started") && Play.Said("[ad] ads consent given"));
-		Assert.False(Play.Said("consent popup") || On("GDPR"));
+		Assert.False(Play.Said("consent popup") || Play.On("GDPR"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -96,7 +78,7 @@ public class PlayTests
 	{
 		Play.Start();
 		Play.Do("tap ranked");
-		Assert.True(Play.Text("mode") == "" && On("main menu"));
+		Assert.True(Play.Text("mode") == "" && Play.On("main menu"));
 		foreach (string mode in new[] { "ranked", "daily", "weekly", "freeplay", "versus" })
 		{
 			Play.Relaunch();
@@ -104,13 +86,13 @@ public class PlayTests
 			Assert.False(Play.Said("banner shown"));
 			Play.Do("tap " + mode);
 			Assert.Equal(mode, Play.Text("mode"));
-			Assert.False(On("main menu"));
+			Assert.False(Play.On("main menu"));
 			Assert.True(Play.Board.theBoard.squares[4] == 6 && Play.Board.theBoard.squares[60] == -6);
-			Assert.Equal(mode == "freeplay" || mode == "versus", On("DifficultySlider"));
+			Assert.Equal(mode == "freeplay" || mode == "versus", Play.On("DifficultySlider"));
 			Assert.True(Play.Said("[ad] banner shown"));
 		}
 		Play.Do("tap menu", "tap quit");
-		Assert.True(On("main menu") && Play.Said("[ad] banner hidden"));
+		Assert.True(Play.On("main menu") && Play.Said("[ad] banner hidden"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -118,7 +100,7 @@ public class PlayTests
 	public void J4_MovesByTouch()
 	{
 		var b = Mode("ranked");
-		var move = SafeMove();
+		var move = Play.SafeMove();
 		Tap(move.from);
 		var palette = Play.Find("Palette").GetComponent<ColorPalette>();
 		var legal = palette.palettes[palette.curPalette].tileLegalMove;
@@ -129,13 +111,13 @@ public class PlayTests
 		Assert.True(Play.Said("[sound] playerMove") && Play.Said("[sound] computer"));
 		Assert.Equal(2, b.theBoard.moves.Count);
 		GotIt();
-		Move();
+		Play.PlayAnyMove();
 		Play.Do("back", "wait 2");
 		Assert.Equal(3, b.theBoard.moves.Count);
 		Play.Do("tap resume", "wait 1");
 		Assert.Equal(4, b.theBoard.moves.Count);
 		Mate();
-		Assert.True(Play.Said("[sound] playerCheck") && On("taken black") && On("game over"));
+		Assert.True(Play.Said("[sound] playerCheck") && Play.On("taken black") && Play.On("game over"));
 		Assert.False(b.legalMovesRemain);
 		Assert.Empty(EngineLoop.errors);
 	}
@@ -148,14 +130,14 @@ public class PlayTests
 			var b = Mode(mode);
 			Opening();
 			Mate();
-			Assert.True(On("game over") && !On("line1"));
+			Assert.True(Play.On("game over") && !Play.On("line1"));
 			Play.Do("wait 2.5");
-			Assert.True(On("line1") && !On("line2"));
+			Assert.True(Play.On("line1") && !Play.On("line2"));
 			Assert.Equal("you win!", Play.Text("line1"));
 			Play.Do("wait 1");
-			Assert.True(On("line2") && !On("line3"));
+			Assert.True(Play.On("line2") && !Play.On("line3"));
 			Play.Do("wait 2", "tap continue");
-			Assert.False(On("game over"));
+			Assert.False(Play.On("game over"));
 			Assert.True(Play.Said("[ad] interstitial shown"));
 			if (mode == "ranked") Assert.Empty(b.theBoard.moves);
 			else Assert.Equal("2 attempts remaining", Play.Text("attempts"));
@@ -179,7 +161,7 @@ public class PlayTests
 		Assert.Equal("• undo (4)", Play.Text("undo"));
 		Play.Relaunch();
 		Play.Do("tap ranked", "wait 2");
-		Assert.True(On("undo tutorial 1"));
+		Assert.True(Play.On("undo tutorial 1"));
 		GotIt();
 		Assert.Equal("• undo (20)", Play.Text("undo"));
 		Assert.Empty(EngineLoop.errors);
@@ -189,17 +171,17 @@ public class PlayTests
 	public void J7_Surrender()
 	{
 		Mode("ranked");
-		Move();
-		Assert.True(On("surrender tutorial 1"));
+		Play.PlayAnyMove();
+		Assert.True(Play.On("surrender tutorial 1"));
 		Play.Do("wait 1");
 		GotIt();
 		Play.Do("tap menu", "tap surrender");
-		Assert.True(On("game over") && Play.Said("[sound] lossSolo"));
+		Assert.True(Play.On("game over") && Play.Said("[sound] lossSolo"));
 		Play.Do("wait 1");
 		Assert.Equal("you surrendered", Play.Text("line1"));
 		Play.Do("wait 4", "tap continue");
-		Move();
-		Assert.False(On("surrender tutorial 1"));
+		Play.PlayAnyMove();
+		Assert.False(Play.On("surrender tutorial 1"));
 		Assert.Empty(EngineLoop.errors);
 	}
 

@@ -7,8 +7,6 @@ using Xunit;
 
 public class ProgressTests
 {
-	static bool On(string name) { return Play.Find(name).activeInHierarchy; }
-
 	static string Shown(string name) { return Regex.Replace(Play.Text(name), "<[^>]*>", ""); }
 
 	static sbyte[] Squares() { return (sbyte[])Play.Board.theBoard.squares.Clone(); }
@@ -17,7 +15,7 @@ public class ProgressTests
 	static void Tutorial()
 	{
 		Play.Do("wait 2");
-		while (On("gotit")) Play.Do("tap gotit", "wait 2");
+		while (Play.On("gotit")) Play.Do("tap gotit", "wait 2");
 	}
 
 	static void Start()
@@ -106,11 +104,11 @@ public class ProgressTests
 			Assert.Equal(i + " attempts remaining", Play.Text("attempts"));
 			Play.Do("tap reset", "wait 1");
 		}
-		Assert.True(On("blocker"));
+		Assert.True(Play.On("blocker"));
 		Play.Relaunch();
 		Play.Do("wait 3", "tap daily", "wait 1");
 		Assert.Equal("0 attempts remaining", Play.Text("attempts"));
-		Assert.True(On("blocker"));
+		Assert.True(Play.On("blocker"));
 		Play.PlayAnyMove();
 		Assert.Empty(Play.Board.theBoard.moves);
 		Assert.Empty(EngineLoop.errors);
@@ -131,11 +129,11 @@ public class ProgressTests
 		Assert.Equal("<#A7DBDB>You</color>\n" + string.Join("\n", Enumerable.Range(2, 9).Select(i => "player" + i)), Play.Text("leaderboard names"));
 		Assert.Equal("<#A7DBDB>1</color>\n2\n3\n4\n5\n6\n7\n8\n9\n10", Play.Text("leaderboard scores"));
 		Assert.StartsWith("001\n002\n", Shown("leaderboard ranks"));
-		Assert.True(On("next") && !On("prev"));
+		Assert.True(Play.On("next") && !Play.On("prev"));
 		Play.Do("tap next", "wait 1");
 		Assert.Equal("player11\nplayer12", Play.Text("leaderboard names"));
 		Assert.StartsWith("011\n", Shown("leaderboard ranks"));
-		Assert.True(On("prev") && !On("next"));
+		Assert.True(Play.On("prev") && !Play.On("next"));
 		Play.Do("tap earlier", "wait 1");
 		Assert.Equal(MyRandom.getDayTitle(1), Play.Text("leaderboard title"));
 		Assert.Equal("no scores", Play.Text("leaderboard names"));
@@ -171,15 +169,15 @@ public class ProgressTests
 		var b = Play.Board.theBoard;
 		Play.PlayAnyMove();
 		Play.Do("back", "wait 2");
-		Assert.True(On("game menu"));
+		Assert.True(Play.On("game menu"));
 		Assert.Equal(3, b.moves.Count);
 		Play.Do("back", "wait 1");
-		Assert.False(On("game menu"));
+		Assert.False(Play.On("game menu"));
 		Assert.Equal(4, b.moves.Count);
 		Play.Do("tap buttons", "wait 1");
 		Play.PlayAnyMove();
 		Play.Do("back", "tap quit", "wait 2");
-		Assert.True(On("main menu"));
+		Assert.True(Play.On("main menu"));
 		Assert.Equal(5, Play.Board.theBoard.moves.Count);
 		Play.Do("tap freeplay", "wait 1");
 		Assert.Equal(6, Play.Board.theBoard.moves.Count);
@@ -213,7 +211,7 @@ public class ProgressTests
 		Assert.Contains("Day one √", Shown("achievement names"));
 		Play.Do("tap more", "tap more");
 		Assert.StartsWith("17 Fool's mate √", Shown("achievement names"));
-		Assert.True(On("previous") && !On("more"));
+		Assert.True(Play.On("previous") && !Play.On("more"));
 		Play.Do("tap done", "wait 1");
 		Mode("daily");
 		Mate();
@@ -226,25 +224,25 @@ public class ProgressTests
 	public void J13_PlayGamesSignIn()
 	{
 		Start();
-		Assert.True(Play.Said("[signin] signed in as") && On("leaderboards icon") && !On("sign in icon"));
+		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboards icon") && !Play.On("sign in icon"));
 		Play.Do("tap leaderboards");
 		Assert.True(Play.Said("[gpgs] leaderboards:"));
 		Play.Do("tap playgames");
-		Assert.True(Play.Said("[signin] signed out") && On("sign in icon") && !On("leaderboards icon"));
+		Assert.True(Play.Said("[signin] signed out") && Play.On("sign in icon") && !Play.On("leaderboards icon"));
 		Mode("ranked");
-		Assert.False(On("leaderboard"));
+		Assert.False(Play.On("leaderboard"));
 		Mate();
 		Assert.False(Play.Said("[gpgs] score 21"));
 		Play.Relaunch();
 		Play.Do("wait 3");
 		Assert.False(Play.Said("[signin]"));
 		Play.Do("tap leaderboards", "wait 1");
-		Assert.True(Play.Said("[signin] signed in as") && On("leaderboards icon"));
+		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboards icon"));
 		Assert.True(Play.Said("[gpgs] score 21 reported to [LEADERBOARD_RANKED_MODE_HIGHSCORE_ID]"));
 		Assert.True(Play.Said("[gpgs] achievement unlocked: GPGS_ACHIEVEMENT_ID_00"));
 		Play.Relaunch();
 		Play.Do("wait 3", "tap ranked", "wait 1");
-		Assert.True(Play.Said("[signin] signed in as") && On("leaderboard"));
+		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboard"));
 		Assert.Empty(EngineLoop.errors);
 	}
 }
