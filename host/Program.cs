@@ -52,6 +52,7 @@ public static class Program
 	{
 		var go = EngineLoop.Find(name);
 		if (go == null) Console.WriteLine("no " + name);
+		else if (Noodle.Gdpr.UI.GdprConsentPopupWindow.IsShowing) Console.WriteLine(name + " can't be touched: the privacy popup is open (consent yes|no)");
 		else if (!seen(go, true) || !how(go)) Console.WriteLine(name + " can't be touched");
 	}
 
@@ -69,10 +70,11 @@ public static class Program
 	// every text in sight (rich text tags left out), then the board from rank 8
 	static void screen()
 	{
+		if (Noodle.Gdpr.UI.GdprConsentPopupWindow.IsShowing) Console.WriteLine("privacy popup: may the game and its ads track you? (consent yes|no)");
 		foreach (var go in EngineLoop.objects.Where(o => o.activeInHierarchy && seen(o)))
 		{
 			var t = go.GetComponent<TextMeshPro>();
-			string shown = t == null || t.color.a == 0 ? "" : Regex.Replace(t.text, "<[^>]*>", "").Trim().Replace("\n", " | ");
+			string shown = t == null || t.color.a == 0 ? "" : Regex.Replace(t.text ?? "", "<[^>]*>", "").Trim().Replace("\n", " | ");
 			if (shown != "") Console.WriteLine(go.name + ": " + shown);
 		}
 		var squares = EngineLoop.Find("board").GetComponent<cgChessBoardScript>().theBoard.squares;

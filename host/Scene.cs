@@ -235,7 +235,7 @@ public static class Scene
 		var switchColor = button("SwitchColor", options, "• colour theme", palette.gameObject, "nextPalette", y: -3.3f).gameObject;
 		var volume = knob("volume", obj("volume slider", options, 0, -4f), 1.2f);
 		volume.audioSlider = add<AudioSlider>(volume.bar);
-		volume.audioSlider.minLevel = .1f;
+		volume.audioSlider.minLevel = 0;
 		volume.audioSlider.maxLevel = 1;
 		var privacy = add<IxnoNia.PrivacyButton>(button("GDPR", options, "• privacy", null, "showGdprPopup", y: -4.7f).gameObject);
 		var versusTutorial = button("tutorial", options, "• how to play versus", tutorialGo, "showVersusTutorial", y: -5.4f).gameObject;
@@ -304,15 +304,14 @@ public static class Scene
 		add<BoxCollider>(depth(go.backing.gameObject, .5f));
 		tos.advanceButton = button("advance", go.stuff, "", go.gameObject, "advance").gameObject;   // the whole screen: shows the next line now
 		tos.defaultShowSound = Resources.Load("Sounds/reveal") as AudioClip;
-		var share = button("share", go.stuff, "• share", camGo, "takeScreenshot", y: -.2f, active: false).gameObject;
-		screenshot.hideOnScreenshotGO = new[] { share };
 		tos.objects = Enumerable.Range(1, 3).Select(i =>
 		{
 			var line = add<TimedObject>(text("line" + i, go.stuff, "", y: 4 - i, tag: "InvertedText").gameObject);
 			line.textComponent = line.GetComponent<TextMeshPro>();
-			line.shareImage = share;
 			return line;
 		}).ToList();
+		var share = tos.objects[2].shareImage = button("share", tos.objects[2].gameObject, "• share", camGo, "takeScreenshot", y: -1.2f, active: false).gameObject;
+		screenshot.hideOnScreenshotGO = new[] { share };
 		go.button = button("continue", go.stuff, "• play again", go.gameObject, "buttonPressed", y: -1.5f);
 		var last = add<TimedObject>(go.button.gameObject);
 		last.textComponent = go.button.text;

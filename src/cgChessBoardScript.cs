@@ -441,6 +441,10 @@ public class cgChessBoardScript : MonoBehaviour {
 		else if (won || versus && decided) { AudioManager.PlayWinSound(); }
 		else { AudioManager.PlayLossSound(); }
 		paint();
+		// the game over screen takes the game menu's place on the back stack
+		if (NoodleBackHandler.backHandlerInstance.PeekBackStack() == (NoodleBackHandler.BackDelegate)GameMenuObject.instance.show) {
+			NoodleBackHandler.backHandlerInstance.PopStack();
+		}
 		gameOver.show(title + "^" + inMoves + "^" + last + "~" + share, mode == "daily" ? "continue" : "play again", surrendered);
 	}
 

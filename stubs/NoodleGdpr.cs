@@ -18,6 +18,9 @@ namespace Noodle.Gdpr.UI
         static Action<bool> waiting;   // callbacks of the popup on screen
         static GdprConsentPopupWindow() { EngineLoop.onReset += () => waiting = null; }
 
+        // the popup covers the screen until it is answered
+        public static bool IsShowing => waiting != null;
+
         public static void Show(Action<bool> onAnswer)
         {
             if (waiting == null) EngineLoop.Say("privacy", "consent popup shown");

@@ -399,7 +399,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
 		{
 			if (clip == null) Debug.LogError("PlayOneShot was called with a null AudioClip.");
-			else EngineLoop.Say("sound", clip.name);
+			else if (volumeScale > 0) EngineLoop.Say("sound", clip.name);
 		}
 	}
 

@@ -72,14 +72,14 @@ public class ExtrasTests
 		Assert.Matches("^v1.0\n\\w+$", support);
 		Play.Do("drag volume 480", "tap SwitchColor");
 		float knob = Play.Find("volume").transform.position.x;
-		Assert.Equal(.325f, SoundManager.SoundVolume, 3);
+		Assert.Equal(.25f, SoundManager.SoundVolume, 3);
 		Assert.NotEqual(theme, theme = Camera.main.backgroundColor);
 		Play.Do("back", "wait 1");
 		Assert.Equal(-6.5f, Y("options menu"), 2);
 		Play.Relaunch();
 		Assert.Equal(theme, Camera.main.backgroundColor);
 		Assert.Equal(knob, Play.Find("volume").transform.position.x, 3);
-		Assert.Equal(.325f, SoundManager.SoundVolume, 3);
+		Assert.Equal(.25f, SoundManager.SoundVolume, 3);
 		Play.Do("wait 3", "tap options", "wait 1");
 		Assert.Equal(support, Play.Text("support"));
 		for (int i = 0; i < 6; i++) Play.Do("tap SwitchColor");

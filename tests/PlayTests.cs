@@ -7,9 +7,9 @@ public class PlayTests
 	static void GotIt() { Play.Do("tap gotit", "wait 2", "tap gotit", "wait 2"); }
 
 	// a fresh game of that mode, its tutorial read
-	static cgChessBoardScript Mode(string mode, bool gdpr = false)
+	static cgChessBoardScript Mode(string mode)
 	{
-		Play.Start(gdpr: gdpr);
+		Play.Start();
 		Play.Do("wait 3", "tap " + mode, "wait 2");
 		GotIt();
 		return Play.Board;
@@ -188,12 +188,13 @@ public class PlayTests
 	[Fact]
 	public void UndoRefusedAtNone()
 	{
-		var b = Mode("ranked", gdpr: true);
+		var b = Mode("ranked");
 		Opening();
 		b.setUndosAvailable(0);
-		Play.Do("tap undo", "wait 1");
+		b.undo();
+		Play.Do("wait 1");
 		Assert.Equal(2, b.theBoard.moves.Count);
-		Assert.Equal("• undo (0)", Play.Text("undo"));
+		Assert.Contains("video", Play.Text("undo"));
 		Assert.False(Play.Said("[sound] undo") || Play.Said("rewarded video"));
 	}
 

@@ -181,6 +181,9 @@ public class ProgressTests
 		Assert.Equal(5, Play.Board.theBoard.moves.Count);
 		Play.Do("tap freeplay", "wait 1");
 		Assert.Equal(6, Play.Board.theBoard.moves.Count);
+		Play.Do("back", "tap surrender", "wait 5", "tap continue", "wait 1", "back", "tap quit", "wait 1", "back");
+		Assert.Equal(2, EngineLoop.said.Count(l => l == "[app] moved to background"));
+		Assert.False(Play.On("game menu"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
