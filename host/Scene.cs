@@ -338,7 +338,7 @@ public static class Scene
 		tutorial.surrenderTutorial = steps("surrender", "The buttons slide away while you play: tap below the board to bring them back.",
 			"Board looks hopeless? Open the menu to surrender.");
 		tutorial.undoTutorial = steps("undo", "Undo takes back your move and the answer to it.", "Out of undos? Watch a video for more.");
-		tutorial.rankingTutorialBitX = tutorial.dailyTutorialBitX = tutorial.weeklyTutorialBitX = tutorial.freeplayTutorialBitX = tutorial.versusTutorialBitX = 3.8f;
+		tutorial.rankingTutorialBitX = tutorial.dailyTutorialBitX = tutorial.weeklyTutorialBitX = tutorial.freeplayTutorialBitX = 3.8f;
 
 		// the first launch's quiz: a question, three answers, and each answer's statements (a tap on one goes on)
 		var quiz = tutorial.quizObject = obj("quiz", tutorialGo);

@@ -6,7 +6,6 @@ using UnityEngine;
 public class PieceRow : MonoBehaviour {
 
 	public GameObject[] pieces;
-	public float shiftTime = 0.5f;
 
 	private float[] places;
 	private int shifted;
@@ -27,7 +26,7 @@ public class PieceRow : MonoBehaviour {
 			if (to == 0) {
 				pieces[i].transform.localPosition = pieces[i].transform.localPosition.MoveXTo(places[0]);
 			} else {
-				LeanTween.moveLocalX(pieces[i], places[to], shiftTime).setEase(LeanTweenType.easeInOutCubic);
+				LeanTween.moveLocalX(pieces[i], places[to], 0.5f).setEase(LeanTweenType.easeInOutCubic);
 			}
 		}
 	}

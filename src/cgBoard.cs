@@ -10,7 +10,7 @@ public class cgBoard {
 	// rights and en passant cell before each played move
 	List<int> history = new List<int>();
 
-	static readonly int[] values = { 0, 1, 3, 3, 5, 9, 0 };
+	public static readonly int[] values = { 0, 1, 3, 3, 5, 9, 0 };
 	// straight then diagonal directions, and the knight's jumps, as file/rank steps
 	static readonly int[] dirs = { 1, 0, -1, 0, 0, 1, 0, -1, 1, 1, 1, -1, -1, 1, -1, -1 };
 	static readonly int[] jumps = { 1, 2, 2, 1, 2, -1, 1, -2, -1, -2, -2, -1, -2, 1, -1, 2 };
@@ -209,14 +209,5 @@ public class cgBoard {
 			case 63: return ~4;
 		}
 		return ~0;
-	}
-
-	public cgBoard duplicate() {
-		var copy = new cgBoard(squares, whiteTurnToMove);
-		copy.castleRights = castleRights;
-		copy.enPassantCell = enPassantCell;
-		copy.moves = new List<cgSimpleMove>(moves);
-		copy.history = new List<int>(history);
-		return copy;
 	}
 }

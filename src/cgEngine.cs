@@ -10,13 +10,9 @@ public class cgEngine {
 	System.Action<cgSimpleMove> onMove;
 	float timer;
 
-	static readonly int[] values = { 0, 1, 3, 3, 5, 9, 0 };
-
 	public cgEngine(System.Func<int, int> randomRange) {
 		this.randomRange = randomRange;
 	}
-
-	public bool thinking { get { return board != null; } }
 
 	public void startThinking(cgBoard board, System.Action<cgSimpleMove> onMove) {
 		this.board = board;
@@ -47,7 +43,7 @@ public class cgEngine {
 			board.move(m);
 			int value;
 			if (board.isChecked(!white) && board.findLegalMoves(!white).Count == 0) value = 1000;
-			else value = values[System.Math.Abs(m.capturedType)] - (board.isAttacked(m.to, !white) ? values[System.Math.Abs(board.squares[m.to])] : 0);
+			else value = cgBoard.values[System.Math.Abs(m.capturedType)] - (board.isAttacked(m.to, !white) ? cgBoard.values[System.Math.Abs(board.squares[m.to])] : 0);
 			board.revertLastMove();
 			if (value > bestValue) {
 				bestValue = value;

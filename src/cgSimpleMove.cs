@@ -1,6 +1,5 @@
 public class cgSimpleMove {
 	public byte from, to;
-	public int positionalVal;
 	// filled by cgBoard.move: the taken piece's type (0 none) and what kind of move it was
 	public int capturedType;
 	public bool castling, enPassant, promotion;
@@ -8,6 +7,5 @@ public class cgSimpleMove {
 	public cgSimpleMove(byte from, byte to, int value) {
 		this.from = from;
 		this.to = to;
-		positionalVal = value;
 	}
 }

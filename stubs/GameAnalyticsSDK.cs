@@ -1,5 +1,2 @@
 // Stands in for the analytics SDK's namespace (only so `using GameAnalyticsSDK;` compiles; nothing in it is called).
-namespace GameAnalyticsSDK
-{
-    public static class GameAnalytics { }
-}
+namespace GameAnalyticsSDK { internal class Placeholder { } }

@@ -67,9 +67,8 @@ namespace GooglePlayGames
         static readonly Dictionary<string, Kept> players = new Dictionary<string, Kept>();   // by player id
         internal static bool activated;   // for the process, as the game's own flag (not cleared by a reset)
         public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
-        public static bool DebugLogEnabled { get; set; }
+        public static bool DebugLogEnabled;
         internal readonly PlayGamesLocalUser localUser = new PlayGamesLocalUser();
-        string defaultBoard;
 
         static PlayGamesPlatform()
         {
@@ -92,7 +91,7 @@ namespace GooglePlayGames
 
         public string GetUserDisplayName() { return localUser.authenticated ? localUser.name : ""; }
         public string GetUserId() { return localUser.authenticated ? localUser.id : ""; }
-        public void SetDefaultLeaderboardForUI(string board) { defaultBoard = board; }
+        public void SetDefaultLeaderboardForUI(string board) { }   // the game passes null: every board
 
         Kept kept()
         {
@@ -103,7 +102,7 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI()
         {
             if (!localUser.authenticated) { EngineLoop.Say("gpgs", "leaderboards need sign in"); return; }
-            var scores = kept().best.Where(b => defaultBoard == null || b.Key == defaultBoard).Select(b => b.Key + " " + b.Value);
+            var scores = kept().best.Select(b => b.Key + " " + b.Value);
             EngineLoop.Say("gpgs", "leaderboards: " + (scores.Any() ? string.Join(", ", scores) : "no scores"));
         }
 

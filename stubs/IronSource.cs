@@ -5,10 +5,9 @@ using UnityEngine;
 public class IronSource
 {
     public static IronSource Agent { get; private set; } = new IronSource();
-    public string appKey;
-    public string[] adUnits;
-    public bool consent;
-    bool started, bannerLoaded, bannerShown, interstitialLoaded;
+    string appKey;
+    string[] adUnits;
+    bool consent, started, bannerLoaded, bannerShown, interstitialLoaded;
 
     static IronSource()
     {

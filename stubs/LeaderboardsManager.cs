@@ -39,7 +39,7 @@ public class LeaderboardsManager : MonoBehaviour
         }
         EngineLoop.Say("leaderboard", "score " + score + " posted to " + family + " " + seed);
         ScoreValidatorClass validator = localHighscoreManager;
-        EngineLoop.Later(() => validator.scoreSuccessfullySubmitted(new ScoreValidationObject { leaderboard_id = seed, leaderboard_family = family, user_id = userId, score = score }));
+        EngineLoop.Later(() => validator.scoreSuccessfullySubmitted(new ScoreValidationObject { leaderboard_id = seed, leaderboard_family = family, score = score }));
     }
 
     // firstRank is 1-based; with a friends list only those users and the signed-in player

@@ -18,7 +18,7 @@ public class LTDescr
     internal float L(float from, float to) { return from + (punch ? to : to - from) * ratio; }
 
     public LTDescr setEase(LeanTweenType type) { punch = type == LeanTweenType.punch; ease = t => Ease(type, t); return this; }
-    public LTDescr setEase(AnimationCurve curve) { punch = false; ease = curve.Evaluate; return this; }
+    public LTDescr setEase(AnimationCurve curve) { ease = curve.Evaluate; return this; }
     public LTDescr setDelay(float seconds) { delay = seconds; return this; }
     public LTDescr setOnComplete(Action action) { onComplete = action; return this; }
     public LTDescr setOnUpdate(Action<Color> action) { onUpdate = action; return this; }

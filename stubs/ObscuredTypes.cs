@@ -38,38 +38,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static void Save() { PlayerPrefs.Save(); }
     }
 
-    // held XORed with a random key, as the real type keeps it out of plain sight in memory
     public struct ObscuredInt
     {
-        int key, hidden;
-
-        public static implicit operator ObscuredInt(int value)
-        {
-            int k = System.Random.Shared.Next();
-            return new ObscuredInt { key = k, hidden = value ^ k };
-        }
-        public static implicit operator int(ObscuredInt o) { return o.hidden ^ o.key; }
-        public override string ToString() { return ((int)this).ToString(); }
+        int value;
+        public static implicit operator ObscuredInt(int value) { return new ObscuredInt { value = value }; }
+        public static implicit operator int(ObscuredInt o) { return o.value; }
+        public override string ToString() { return value.ToString(); }
     }
 
     public sealed class ObscuredString
     {
-        readonly char key;
-        readonly char[] hidden;
-
-        ObscuredString(string value)
-        {
-            key = (char)System.Random.Shared.Next(1, char.MaxValue);
-            hidden = Xor(value.ToCharArray(), key);
-        }
-        static char[] Xor(char[] c, char k)
-        {
-            for (int i = 0; i < c.Length; i++) c[i] ^= k;
-            return c;
-        }
-
-        public static implicit operator ObscuredString(string value) { return value is null ? null : new ObscuredString(value); }
-        public static implicit operator string(ObscuredString o) { return o is null ? null : new string(Xor((char[])o.hidden.Clone(), o.key)); }
-        public override string ToString() { return this; }
+        string value;
+        public static implicit operator ObscuredString(string value) { return new ObscuredString { value = value }; }
+        public static implicit operator string(ObscuredString o) { return o.value; }
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
 			Input.mousePosition = default;
 			PlayerPrefs.prefs = null;
 			Application.targetFrameRate = -1;
-			Random.rng = new System.Random();
 			onReset?.Invoke();
 		}
 
@@ -60,13 +59,13 @@ namespace UnityEngine
 			foreach (var l in later.ToArray())
 				if (l.frame < Time.frame && Time.t >= l.due - 1e-6) { later.Remove(l); guard("Later", l.act); }
 			foreach (var mb in live())
-				if (mb.awoken && !mb.started && mb.enabled && !mb.dead && mb.gameObject.activeInHierarchy)
+				if (mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
 				{
 					mb.started = true;
 					if (call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e);
 				}
 			foreach (var mb in live())
-				if (mb.started && mb.enabled && !mb.dead && mb.gameObject.activeInHierarchy) call(mb, "Update");
+				if (mb.started && mb.enabled && mb.gameObject.activeInHierarchy) call(mb, "Update");
 			foreach (var r in routines.ToArray())
 				if (routines.Contains(r) && r.frame < Time.frame && Time.t >= r.until - 1e-6 && !step(r)) routines.Remove(r);
 			guard("onFrame", () => onFrame?.Invoke());
@@ -116,7 +115,7 @@ namespace UnityEngine
 
 		static void paused(bool p)
 		{
-			foreach (var mb in live()) if (mb.awoken && mb.enabled && !mb.dead && mb.gameObject.activeInHierarchy) call(mb, "OnApplicationPause", p);
+			foreach (var mb in live()) if (mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) call(mb, "OnApplicationPause", p);
 		}
 
 		static IEnumerable<MonoBehaviour> live() => objects.ToArray().SelectMany(o => o.comps.ToArray()).OfType<MonoBehaviour>();
@@ -215,18 +214,13 @@ namespace UnityEngine
 	{
 		internal bool dead;
 		public virtual string name { get; set; }
-		public static void Destroy(Object o)
-		{
-			if (o is GameObject go) kill(go);
-			else if (o is Component c) { c.dead = true; c.gameObject.comps.Remove(c); EngineLoop.routines.RemoveAll(r => r.owner == c); }
-		}
-		static void kill(GameObject go)
+		public static void Destroy(GameObject go)
 		{
 			go.dead = true;
 			go.transform.parent?.children.Remove(go.transform);
 			EngineLoop.objects.Remove(go);
 			foreach (var c in go.comps) { c.dead = true; EngineLoop.routines.RemoveAll(r => r.owner == c); }
-			foreach (var t in go.transform.children.ToArray()) kill(t.gameObject);
+			foreach (var t in go.transform.children.ToArray()) Destroy(t.gameObject);
 		}
 		public static bool operator ==(Object a, Object b) => a is null ? b is null || b.dead : b is null ? a.dead : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
@@ -241,9 +235,8 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public bool activeSelf { get; private set; } = true;
 		public bool activeInHierarchy => activeSelf && !dead && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public GameObject gameObject => this;
 
-		public GameObject(string name = "New Game Object")
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform { gameObject = this };
@@ -299,10 +292,8 @@ namespace UnityEngine
 		internal bool awoken, started;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public override string name => gameObject.name;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -333,28 +324,27 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		internal Transform up;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 		public Vector3 localEulerAngles { get; set; }
-		public Transform parent { get => up; set => SetParent(value); }
+		public Transform parent { get; private set; }
 
-		public void SetParent(Transform p, bool worldPositionStays = true)
+		public void SetParent(Transform p)
 		{
 			var w = position;
 			bool was = gameObject.activeInHierarchy;
-			up?.children.Remove(this);
-			up = p;
+			parent?.children.Remove(this);
+			parent = p;
 			p?.children.Add(this);
-			if (worldPositionStays) position = w;
+			position = w;
 			EngineLoop.activeChanged(gameObject, was);
 		}
 
 		public Vector3 position
 		{
-			get => up == null ? localPosition : localPosition + up.position;
-			set => localPosition = up == null ? value : value - up.position;
+			get => parent == null ? localPosition : localPosition + parent.position;
+			set => localPosition = parent == null ? value : value - parent.position;
 		}
 
 		public Vector3 lossyScale
@@ -362,8 +352,8 @@ namespace UnityEngine
 			get
 			{
 				var s = localScale;
-				if (up == null) return s;
-				var q = up.lossyScale;
+				if (parent == null) return s;
+				var q = parent.lossyScale;
 				return new Vector3(s.x * q.x, s.y * q.y, s.z * q.z);
 			}
 		}
@@ -414,28 +404,27 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 }
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public float width, height;
+		public Rect(float x, float y, float width, float height) { this.width = width; this.height = height; }
 	}
 
 	public class Texture2D : Object
 	{
 		public int width { get; }
 		public int height { get; }
-		readonly TextureFormat format;
 		readonly Color[] pixels;
 
-		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = true)
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
-			this.width = width; this.height = height; this.format = format;
+			this.width = width; this.height = height;
 			pixels = new Color[width * height];
 		}
 
-		public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
+		public Color GetPixel(int x, int y) => pixels[y * width + x];
 
 		// The stand-in renderer draws only the main camera's background colour.
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -448,37 +437,33 @@ namespace UnityEngine
 
 		public void Apply() { }
 
-		// An uncompressed 24- or 32-bit BMP (rows bottom up, BGR(A)); y 0 is the bottom row, as in the engine.
+		// An uncompressed 32-bit BMP (rows bottom up, BGRA); y 0 is the bottom row, as in the engine.
 		public static Texture2D Load(string path)
 		{
 			var b = File.ReadAllBytes(path);
-			int off = BitConverter.ToInt32(b, 10), w = BitConverter.ToInt32(b, 18), h = BitConverter.ToInt32(b, 22), n = BitConverter.ToInt16(b, 28) / 8;
-			var t = new Texture2D(w, Math.Abs(h)) { name = Path.GetFileNameWithoutExtension(path) };
-			int row = (w * n + 3) & ~3;
-			for (int y = 0; y < t.height; y++)
-				for (int x = 0; x < w; x++)
-				{
-					int i = off + (h > 0 ? y : t.height - 1 - y) * row + x * n;
-					t.pixels[y * w + x] = new Color(b[i + 2] / 255f, b[i + 1] / 255f, b[i] / 255f, n == 4 ? b[i + 3] / 255f : 1f);
-				}
+			int off = BitConverter.ToInt32(b, 10), w = BitConverter.ToInt32(b, 18), h = BitConverter.ToInt32(b, 22);
+			var t = new Texture2D(w, h, TextureFormat.RGB24, false);
+			for (int p = 0; p < w * h; p++)
+			{
+				int i = off + p * 4;
+				t.pixels[p] = new Color(b[i + 2] / 255f, b[i + 1] / 255f, b[i] / 255f, b[i + 3] / 255f);
+			}
 			return t;
 		}
 
+		// 8-bit RGB, as the game's screenshots are
 		public byte[] EncodeToPNG()
 		{
-			int n = format == TextureFormat.RGB24 ? 3 : 4;
 			var data = new MemoryStream();
 			using (var z = new ZLibStream(data, CompressionLevel.Fastest, true))
 			{
-				var line = new byte[1 + width * n];
+				var line = new byte[1 + width * 3];
 				for (int y = height - 1; y >= 0; y--)
 				{
 					for (int x = 0; x < width; x++)
 					{
 						var c = pixels[y * width + x];
-						int i = 1 + x * n;
-						line[i] = q(c.r); line[i + 1] = q(c.g); line[i + 2] = q(c.b);
-						if (n == 4) line[i + 3] = q(c.a);
+						line[1 + x * 3] = q(c.r); line[2 + x * 3] = q(c.g); line[3 + x * 3] = q(c.b);
 					}
 					z.Write(line);
 				}
@@ -487,7 +472,7 @@ namespace UnityEngine
 			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
 			var hdr = new byte[13];
 			be(hdr, 0, (uint)width); be(hdr, 4, (uint)height);
-			hdr[8] = 8; hdr[9] = (byte)(n == 3 ? 2 : 6);
+			hdr[8] = 8; hdr[9] = 2;
 			chunk(png, "IHDR", hdr);
 			chunk(png, "IDAT", data.ToArray());
 			chunk(png, "IEND", new byte[0]);
@@ -528,12 +513,11 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value, float inTangent = 0f, float outTangent = 0f)
-		{ this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
-	// Cubic Hermite between keys by their tangents (zero tangents: smooth; slope tangents: linear), clamped outside.
+	// Smooth between keys (cubic Hermite with zero tangents), clamped outside.
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
@@ -541,14 +525,13 @@ namespace UnityEngine
 
 		public float Evaluate(float t)
 		{
-			if (keys.Length == 0) return 0;
 			if (t <= keys[0].time) return keys[0].value;
 			for (int i = 1; i < keys.Length; i++)
 				if (t <= keys[i].time)
 				{
 					Keyframe a = keys[i - 1], b = keys[i];
-					float d = b.time - a.time, s = (t - a.time) / d, s2 = s * s, s3 = s2 * s;
-					return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * d * a.outTangent + (3 * s2 - 2 * s3) * b.value + (s3 - s2) * d * b.inTangent;
+					float s = (t - a.time) / (b.time - a.time);
+					return a.value + (b.value - a.value) * s * s * (3 - 2 * s);
 				}
 			return keys[keys.Length - 1].value;
 		}
@@ -564,10 +547,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		internal static System.Random rng = new System.Random();
-		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+		public static int Range(int min, int max) => max > min ? System.Random.Shared.Next(min, max) : min;
+		public static float Range(float min, float max) => min + (float)System.Random.Shared.NextDouble() * (max - min);
 	}
 
 	public static class Time
@@ -602,18 +583,17 @@ namespace UnityEngine
 		public static void OpenURL(string url) { EngineLoop.Say("url", url); }
 	}
 
-	public enum KeyCode { Escape = 27 }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
 		public static Vector3 mousePosition { get; internal set; }
-		public static bool GetKeyUp(KeyCode key) => key == KeyCode.Escape && EngineLoop.back;
+		public static bool GetKeyUp(KeyCode key) => EngineLoop.back;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
@@ -662,7 +642,6 @@ namespace UnityEngine
 	{
 		public T Call<T>(string methodName, params object[] args)
 		{
-			if (methodName != "moveTaskToBack") throw new NotSupportedException(methodName);
 			EngineLoop.Say("app", "moved to background");
 			EngineLoop.Pause();
 			return (T)(object)true;

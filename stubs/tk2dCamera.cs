@@ -8,6 +8,6 @@ public class tk2dCamera : MonoBehaviour
 
 public class tk2dCameraResolutionOverride
 {
-    public enum AutoScaleMode { None, FitWidth }
+    public enum AutoScaleMode { FitWidth }
     public AutoScaleMode autoScaleMode;
 }
