@@ -450,7 +450,7 @@ public class cgChessBoardScript : MonoBehaviour {
 
 	void updateRank(int newRank) {
 		ObscuredPrefs.SetInt("playerRank", newRank);
-		if (newRank > ObscuredPrefs.GetInt("highscoreSpread", -1)) {
+		if (newRank > ObscuredPrefs.GetInt("highscoreSpread", INT_TO_RANK(-20))) {
 			ObscuredPrefs.SetInt("highscoreSpread", newRank);
 			NoodleLeaderBoard.ReportScore(newRank, "RankedModeHighscore");
 		}

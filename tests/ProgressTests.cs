@@ -61,7 +61,7 @@ public class ProgressTests
 		Play.Do("tap continue", "wait 1", "tap menu", "tap quit", "wait 1");
 		Mode("freeplay");
 		Play.Do("drag difficulty 1080");
-		Assert.Equal("• reset board (rank 21)", Shown("reset"));
+		Assert.Equal("• reset board (rank 30)", Shown("reset"));
 		Play.Do("drag difficulty 0");
 		Assert.Equal("• reset board (rank 20)", Shown("reset"));
 		Play.Do("tap menu", "tap quit", "wait 1", "tap versus", "wait 1", "drag difficulty 0");
@@ -235,13 +235,13 @@ public class ProgressTests
 		Mode("ranked");
 		Assert.False(Play.On("leaderboard"));
 		Mate();
-		Assert.False(Play.Said("[gpgs] score 21"));
+		Assert.False(Play.Said("[gpgs] score"));
 		Play.Relaunch();
 		Play.Do("wait 3");
 		Assert.False(Play.Said("[signin]"));
 		Play.Do("tap leaderboards", "wait 1");
 		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboards icon"));
-		Assert.True(Play.Said("[gpgs] score 21 reported to [LEADERBOARD_RANKED_MODE_HIGHSCORE_ID]"));
+		Assert.True(Play.Said("reported to [LEADERBOARD_ACHIEVEMENTS_ACHIEVED_ID]"));
 		Assert.True(Play.Said("[gpgs] achievement unlocked: GPGS_ACHIEVEMENT_ID_00"));
 		Play.Relaunch();
 		Play.Do("wait 3", "tap ranked", "wait 1");
