@@ -10,17 +10,26 @@ public static class Program
 {
 	static void Main()
 	{
-		EngineLoop.Reset();
-		Scene.Build();
-		EngineLoop.Load();
-		EngineLoop.Run(.5f);
+		Launch();
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 		{
 			try { Execute(line); }
 			catch (Exception e) { Console.Error.WriteLine(e); }
 		}
+		Quit();
 	}
+
+	public static void Launch()
+	{
+		EngineLoop.Reset();
+		Scene.Build();
+		EngineLoop.Load();
+		EngineLoop.Run(.5f);
+	}
+
+	// the engine's quit step: the prefs are saved
+	public static void Quit() { PlayerPrefs.Save(); }
 
 	public static void Execute(string line)
 	{

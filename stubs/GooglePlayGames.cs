@@ -1,7 +1,9 @@
-// Stands in for the Play Games sign-in service (with the engine's Social API): a local player, achievements and scores kept per player.
+// Stands in for the Play Games sign-in service (with the engine's Social API): a local player, achievements and scores kept per player in one file in the saves folder.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -62,9 +64,11 @@ namespace GooglePlayGames
     public class PlayGamesPlatform
     {
         class Achievement : IAchievement { public string id { get; set; } public bool completed => true; }
-        class Kept { public HashSet<string> achieved = new HashSet<string>(); public SortedDictionary<string, long> best = new SortedDictionary<string, long>(); }
+        class Kept { public HashSet<string> achieved { get; set; } = new HashSet<string>(); public SortedDictionary<string, long> best { get; set; } = new SortedDictionary<string, long>(); }
 
-        static readonly Dictionary<string, Kept> players = new Dictionary<string, Kept>();   // by player id
+        // by player id; read when the game starts
+        static string file => Path.Combine(Application.persistentDataPath, "playgames.json");
+        static Dictionary<string, Kept> players = load();
         internal static bool activated;   // for the process, as the game's own flag (not cleared by a reset)
         public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
         public static bool DebugLogEnabled;
@@ -72,8 +76,15 @@ namespace GooglePlayGames
 
         static PlayGamesPlatform()
         {
-            EngineLoop.onReset += () => { Instance = new PlayGamesPlatform(); players.Clear(); };
+            EngineLoop.onReset += () => { Instance = new PlayGamesPlatform(); players = load(); };
         }
+
+        static Dictionary<string, Kept> load()
+        {
+            return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, Kept>>(File.ReadAllText(file)) : new Dictionary<string, Kept>();
+        }
+
+        static void save() { File.WriteAllText(file, JsonSerializer.Serialize(players)); }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration) { Instance = new PlayGamesPlatform(); }
         public static void Activate() { activated = true; }
@@ -109,7 +120,7 @@ namespace GooglePlayGames
         internal void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             bool ok = localUser.authenticated;
-            if (ok && progress >= 100 && kept().achieved.Add(achievementID)) EngineLoop.Say("gpgs", "achievement unlocked: " + achievementID);
+            if (ok && progress >= 100 && kept().achieved.Add(achievementID)) { save(); EngineLoop.Say("gpgs", "achievement unlocked: " + achievementID); }
             EngineLoop.Later(() => callback(ok));
         }
 
@@ -119,7 +130,7 @@ namespace GooglePlayGames
             if (ok)
             {
                 var best = kept().best;
-                if (!best.ContainsKey(board) || score > best[board]) best[board] = score;
+                if (!best.ContainsKey(board) || score > best[board]) { best[board] = score; save(); }
                 EngineLoop.Say("gpgs", "score " + score + " reported to " + board);
             }
             EngineLoop.Later(() => callback(ok));

@@ -1,7 +1,9 @@
-// Stands in for the cloud leaderboard service: each user's best per board, kept in memory, answers on a later frame.
+// Stands in for the cloud leaderboard service: each user's best per board, kept in one file in the saves folder, answers on a later frame.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 public interface ScoreValidatorClass
@@ -13,9 +15,15 @@ public class LeaderboardsManager : MonoBehaviour
 {
     public ScoreValidatorClass localHighscoreManager;
 
-    // by family + "/" + seed, best first in the family's order
-    static readonly Dictionary<string, List<LeaderboardRecord>> boards = new Dictionary<string, List<LeaderboardRecord>>();
-    static LeaderboardsManager() { EngineLoop.onReset += boards.Clear; }
+    // by family + "/" + seed, best first in the family's order; read when the game starts
+    static string file => Path.Combine(Application.persistentDataPath, "leaderboards.json");
+    static Dictionary<string, List<LeaderboardRecord>> boards = load();
+    static LeaderboardsManager() { EngineLoop.onReset += () => boards = load(); }
+
+    static Dictionary<string, List<LeaderboardRecord>> load()
+    {
+        return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, List<LeaderboardRecord>>>(File.ReadAllText(file)) : new Dictionary<string, List<LeaderboardRecord>>();
+    }
 
     static List<LeaderboardRecord> board(string family, string seed)
     {
@@ -36,6 +44,7 @@ public class LeaderboardsManager : MonoBehaviour
             records.Remove(old);
             int at = records.FindIndex(r => higherIsBetter ? score > r.Score : score < r.Score);
             records.Insert(at < 0 ? records.Count : at, new LeaderboardRecord(userId, userName, score, platform));
+            File.WriteAllText(file, JsonSerializer.Serialize(boards));
         }
         EngineLoop.Say("leaderboard", "score " + score + " posted to " + family + " " + seed);
         ScoreValidatorClass validator = localHighscoreManager;

@@ -19,17 +19,20 @@ public static class Play
 			PlayerPrefs.SetInt("firstLaunch", 1);
 			PlayerPrefs.Save();
 		}
-		Relaunch();
+		Launch();
 	}
 
-	// the app started again on the same data folder
+	// the app quit and started again on the same data folder
 	public static void Relaunch()
 	{
-		EngineLoop.Reset();
+		Program.Quit();
+		Launch();
+	}
+
+	static void Launch()
+	{
 		NoodleBackHandler.backHandlerInstance = null;
-		Scene.Build();
-		EngineLoop.Load();
-		EngineLoop.Run(.5f);
+		Program.Launch();
 	}
 
 	public static void Do(params string[] commands)

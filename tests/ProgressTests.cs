@@ -143,6 +143,9 @@ public class ProgressTests
 		Assert.Equal("<#A7DBDB>You</color>", Play.Text("leaderboard names"));
 		Play.Do("tap everyone", "wait 1");
 		Assert.Equal("player10", Play.Text("leaderboard names").Split('\n')[9]);
+		Play.Relaunch();
+		Play.Do("wait 3", "tap daily", "wait 1", "tap leaderboard", "wait 1");
+		Assert.StartsWith("<#A7DBDB>You</color>\nplayer2\n", Play.Text("leaderboard names"));
 		Play.Do("tap close", "wait 1", "tap menu", "tap quit", "wait 1", "tap playgames", "wait 1", "tap daily", "wait 1", "tap leaderboard", "wait 1");
 		Assert.Equal(MyRandom.getDayTitle() + " // offline", Play.Text("leaderboard title"));
 		Assert.Equal("<#A7DBDB>You</color>", Play.Text("leaderboard names"));
@@ -232,6 +235,9 @@ public class ProgressTests
 		Assert.True(Play.Said("[gpgs] leaderboards:"));
 		Play.Do("tap playgames");
 		Assert.True(Play.Said("[signin] signed out") && Play.On("sign in icon") && !Play.On("leaderboards icon"));
+		Play.Relaunch();
+		Play.Do("wait 3");
+		Assert.False(Play.Said("[signin]"));
 		Mode("ranked");
 		Assert.False(Play.On("leaderboard"));
 		Mate();
@@ -245,7 +251,7 @@ public class ProgressTests
 		Assert.True(Play.Said("[gpgs] achievement unlocked: GPGS_ACHIEVEMENT_ID_00"));
 		Play.Relaunch();
 		Play.Do("wait 3", "tap ranked", "wait 1");
-		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboard"));
+		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboard") && !Play.Said("achievement unlocked"));
 		Assert.Empty(EngineLoop.errors);
 	}
 }
