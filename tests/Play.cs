@@ -40,6 +40,17 @@ public static class Play
 		foreach (string command in commands) Program.Execute(command);
 	}
 
+	// what `screen` prints
+	public static string Screen()
+	{
+		var console = Console.Out;
+		var shown = new StringWriter();
+		Console.SetOut(shown);
+		try { Do("screen"); }
+		finally { Console.SetOut(console); }
+		return shown.ToString();
+	}
+
 	public static GameObject Find(string name) { return EngineLoop.Find(name); }
 
 	public static string Text(string name) { return Find(name).GetComponent<TMPro.TextMeshPro>().text; }

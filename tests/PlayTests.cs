@@ -102,10 +102,9 @@ public class PlayTests
 		var b = Mode("ranked");
 		var move = Play.SafeMove();
 		Tap(move.from);
-		var palette = Play.Find("Palette").GetComponent<ColorPalette>();
-		var legal = palette.palettes[palette.curPalette].tileLegalMove;
 		var targets = b.theBoard.findLegalMoves(true).Where(m => m.from == move.from).Select(m => (int)m.to).ToList();
-		for (int i = 0; i < 64; i++) Assert.Equal(targets.Contains(i), b.squares[i].myRenderer.color.Equals(legal));
+		var looks = Enumerable.Range(0, 64).Where(i => i == move.from || targets.Contains(i)).Select(i => cgGlobal.CellNameFromIndex(i) + (i == move.from ? " selected" : " legal move"));
+		Assert.Contains("squares: " + string.Join(", ", looks) + System.Environment.NewLine, Play.Screen());
 		Tap(move.to);
 		Play.Do("wait 1");
 		Assert.True(Play.Said("[sound] playerMove") && Play.Said("[sound] computer"));
