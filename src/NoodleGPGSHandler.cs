@@ -52,6 +52,7 @@ public class NoodleGPGSHandler : MonoBehaviour{
 
 	public static void OpenGooglePlaySignIn(){
 		Activate();
+		authenticationChange = Social.localUser.authenticated;
 		
 		if (Social.localUser.authenticated) {
 			Debug.Log("Signing Out!");
@@ -100,7 +101,6 @@ public class NoodleGPGSHandler : MonoBehaviour{
 			});
 
 		}
-		authenticationChange = Social.localUser.authenticated;
 		
 	}
 

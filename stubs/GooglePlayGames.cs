@@ -89,15 +89,11 @@ namespace GooglePlayGames
         public static void InitializeInstance(PlayGamesClientConfiguration configuration) { Instance = new PlayGamesPlatform(); }
         public static void Activate() { activated = true; }
 
-        // takes effect on a later frame, when the service answers
         public void SignOut()
         {
-            EngineLoop.Later(() =>
-            {
-                if (!localUser.authenticated) return;
-                localUser.authenticated = false;
-                EngineLoop.Say("signin", "signed out");
-            });
+            if (!localUser.authenticated) return;
+            localUser.authenticated = false;
+            EngineLoop.Say("signin", "signed out");
         }
 
         public string GetUserDisplayName() { return localUser.authenticated ? localUser.name : ""; }
