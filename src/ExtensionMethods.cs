@@ -42,6 +42,8 @@ public static class ExtensionMethods
         v = "\"" + v + "\":\"";
         int index = text.IndexOf(v);
         Debug.Log("!!!"+index);
+        // A missing key has no value either.
+        if (index == -1) {return string.Empty;}
         index = index + v.Length;
         // The value ends at the next quote, so escaped quotes inside the value cut it short.
         int endOfString = text.Substring(index).IndexOf("\"");

@@ -188,10 +188,10 @@ public class GamecenterHandler : MonoBehaviour
 
                 // Nothing is queued on failure, so the display keeps its previous text.
                 scoreReturnData.Add(returnedData);
-
-                idler.hide();
                 
             }
+
+            idler.hide();
 
         });
 
@@ -242,6 +242,7 @@ public class GamecenterHandler : MonoBehaviour
         if (!localScores.cloudLeaderboardsManager.loggedIn() && !NoodleGPGSHandler.isLoggedIn())
         {
             namesDisplay.text = "no internet";
+            idler.hide();
 			return;
         }
         

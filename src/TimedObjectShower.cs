@@ -49,14 +49,13 @@ public class TimedObjectShower : MonoBehaviour {
 					} else {
 						AUDIO.AudioManager.PlaySound(defaultShowSound);//otherwise play the default show sound
 					}
+					// lastShownIndex names the object just shown, so skipped entries don't shift it.
+					lastShownIndex = objectToShowIndex;
 					// Objects with an aux step keep the index so the next tick reaches the else
 					// branch and handles the aux part.
 					if (!objects[objectToShowIndex].showAuxObject && !objects[objectToShowIndex].doAuxFunction) {//if there is no auxobject to play after this
 						objectToShowIndex++;//move on to the next object
 					}
-					// lastShownIndex counts activations rather than tracking objectToShowIndex, so
-					// skipped entries are not counted here.
-					lastShownIndex = lastShownIndex + 1;
 				} else {//otherwise, do the auxObject
 					if (objects[objectToShowIndex].showAuxObject) {//if we have an auxillary object to show
 						if (objects[objectToShowIndex].auxShowSound != null) {//if there's a sound for just this part
