@@ -93,8 +93,8 @@ public class AchievementHandler : MonoBehaviour
             counter++;
         }
 
-        // The achieved flags are still false here, so the first reported count is 0 until achieve
-        // sets a flag.
+        // Each AchievementInfo read its achieved flag from prefs, so the count includes earlier
+        // unlocks.
         updateNumComplete();
 		
 	}
@@ -190,7 +190,7 @@ public class AchievementHandler : MonoBehaviour
 	#region notifiers
     public void testNotifier()
     {
-        showNotifier(-1);
+        notifiersToShow.Add(-1);
     }
 
     /// <summary>
@@ -263,6 +263,7 @@ public class AchievementHandler : MonoBehaviour
 
 		if (manager.gamecenter.loggedIntoGameCenter || NoodleGPGSHandler.isLoggedIn())
 		{
+			GCIcon.SetActive(true);
 			GCButton.enable();
 			// The Game Center button is shown at x -1.65 when signed in and moved to -1.97 when
 			// signed out.

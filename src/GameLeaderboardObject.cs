@@ -26,6 +26,8 @@ public class GameLeaderboardObject : MonoBehaviour
 
     public void quit()
     {
+        NoodleBackHandler.backHandlerInstance.PopStack();
+        idler.hide();
         game._engine.cancel();
         stuff.SetActive(false);
         menu.show();
@@ -118,6 +120,7 @@ public class GameLeaderboardObject : MonoBehaviour
         this.scores.text    = string.Empty;
 
         string seed = string.Empty;
+        title.text = title.text.Replace(" // offline", "");
 
         // Modes other than daily and weekly keep an empty seed and leave the title as it was.
         if      (game.modeName.text == "daily")     { seed = MyRandom.getDailySeed(seedBack).ToString(); title.text = MyRandom.getDayTitle(seedBack); }

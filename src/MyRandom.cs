@@ -28,17 +28,14 @@ public static class MyRandom
     {
         int weekNum = getWeekNumber(backWeek);
         // Example: week 5 of 2024 gives 20240000 + 10000000 + 5 = 30240005.
-        return int.Parse(DateTime.Now.AddDays(-7 * backWeek).ToString("yyyy") + "0000") + 10000000 + weekNum;
+        return int.Parse(System.Globalization.ISOWeek.GetYear(DateTime.Now.AddDays(-7 * backWeek)) + "0000") + 10000000 + weekNum;
     }
 
     public static int getWeekNumber (int backWeek = 0)
     {
-        var myCal       = System.Threading.Thread.CurrentThread.CurrentCulture.Calendar;
-        var myCWR       = System.Globalization.CalendarWeekRule.FirstFourDayWeek;
-        var myFirstDOW  = System.DayOfWeek.Monday;
-        // ISO-like rule: weeks start Monday and week 1 is the first with four days in the new
-        // year, but through the current culture's calendar.
-        int weekNum     = myCal.GetWeekOfYear(DateTime.Now.AddDays(-7 * backWeek), myCWR, myFirstDOW);
+        // ISO weeks: they start Monday and week 1 is the first with four days in the new year; a
+        // week that spans New Year keeps one number and one year (ISOWeek.GetYear) for all its days.
+        int weekNum     = System.Globalization.ISOWeek.GetWeekOfYear(DateTime.Now.AddDays(-7 * backWeek));
         return weekNum;
     }
 
@@ -46,7 +43,7 @@ public static class MyRandom
     {
         int weekNum     = getWeekNumber(backWeek);
 
-        return DateTime.Now.AddDays(-7 * backWeek).Year + " - Week " + weekNum;
+        return System.Globalization.ISOWeek.GetYear(DateTime.Now.AddDays(-7 * backWeek)) + " - Week " + weekNum;
     }
 
     public static string getDayTitle(int backDay = 0)
@@ -87,7 +84,7 @@ public static class MyRandom
 
         // The week number is not zero-padded, so week 5 and week 50 hashtags differ only in
         // length.
-        toReturn += DateTime.Now.AddDays(-7 * backWeek).ToString("yyyy") + weekNum;
+        toReturn += System.Globalization.ISOWeek.GetYear(DateTime.Now.AddDays(-7 * backWeek)) + weekNum;
         return toReturn;
     }
 }

@@ -85,6 +85,7 @@ public class NoodleMoreGamesView : MonoBehaviour {
             yield return www;
             Debug.Log("url saving2: " + dst);
             result = www.bytes;
+            www.Dispose();
             System.IO.File.WriteAllBytes(dst, result);
             
             if (i == urls.Length-1){

@@ -110,6 +110,7 @@ public class TutorialManager : MonoBehaviour {
 		// -999 is the default for a player with no rank; the tutorial waits until at least one
 		// undo has been used.
 		if (undosTutorial == 0 && myRank != -999 && undos < 20) {
+			FramerateManager.high();
 			currentTutorialStep = 0;
 			currentTutorial = undoTutorial;
 			fadeUp();

@@ -50,6 +50,7 @@ public class TweetAScreenshot : MonoBehaviour
             // A fixed name means each share overwrites the last file.
             string filepath = Path.Combine(Application.temporaryCachePath, "shared img.png");
             File.WriteAllBytes(filepath, tex.EncodeToPNG());
+            Destroy(tex);
 
             new NativeShare().AddFile(filepath).SetText(shareText + " - http://www.game-site.example").Share();
 

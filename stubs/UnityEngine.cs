@@ -200,7 +200,7 @@ namespace UnityEngine
 	public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 
 	// A coroutine waiting on it resumes on the next frame; a missing file gives empty bytes.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public byte[] bytes = new byte[0];
 		public WWW(string url)
@@ -208,6 +208,7 @@ namespace UnityEngine
 			var path = url.StartsWith("file://") ? url.Substring(7) : url;
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
 		}
+		public void Dispose() { bytes = null; }
 	}
 
 	public class Object
@@ -222,6 +223,7 @@ namespace UnityEngine
 			foreach (var c in go.comps) { c.dead = true; EngineLoop.routines.RemoveAll(r => r.owner == c); }
 			foreach (var t in go.transform.children.ToArray()) Destroy(t.gameObject);
 		}
+		public static void Destroy(Object obj) { obj.dead = true; }
 		public static bool operator ==(Object a, Object b) => a is null ? b is null || b.dead : b is null ? a.dead : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => base.Equals(o);

@@ -81,7 +81,7 @@ namespace AUDIO
         public static void PlayUITapCancelSound()
         {
             audio.pitch = 1;
-            audio.PlayOneShotSoundManaged(UITap);
+            audio.PlayOneShotSoundManaged(UITapCancel);
         }
 
         public static void PlayUIMoveMenuOutSound()

@@ -32,6 +32,7 @@ namespace IxnoNia
 		{
             // GameObject.Find returns null when no active object has this name, so GetComponent
             // would then throw.
+            ifPopupShown = true;
             GDPR = GameObject.Find("GDPR");
             GDPR.GetComponent<Collider>().enabled = false;
             Debug.Log("[PrivacyButton] showGdprPopup () -- Privacy button should be Inactive now ");
@@ -65,7 +66,7 @@ namespace IxnoNia
 			// Runs after the player answers: the news session gets the inverse of the consent
 			// flag, ironSource the flag itself.
 			GdprConsentPopupWindow.Show((bool trackingAllowed) => {
-
+                ifPopupShown = false;
 
                 NoodleNewsClient.StartSession ("google", !trackingAllowed);
 
