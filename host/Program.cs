@@ -90,10 +90,10 @@ public static class Program
 		for (int rank = 7; rank >= 0; rank--)
 			Console.WriteLine(string.Concat(Enumerable.Range(rank * 8, 8).Select(i => squares[i] == 0 ? '.'
 				: squares[i] > 0 ? "PNBRQK"[squares[i] - 1] : char.ToLower("PNBRQK"[-squares[i] - 1]))));
-		// the squares whose colour shows a look other than their start look, by cgSquareScript.Look
+		// the squares whose colour shows a look other than their start look, by cgSquareScript.lookColors
 		string[] looks = { "start", "legal move", "last move", "check", "selected", "taken" };
 		var shownLooks = EngineLoop.objects.Select(o => o.GetComponent<cgSquareScript>()).Where(q => q != null).OrderBy(q => q.cell)
-			.Select(q => (q.name, look: Array.IndexOf(new[] { q.startColor, q.legalMoveToColor, q.recentMoveColor, q.checkedPieceColor, q.selectedPieceColor, q.tookPieceColor }, q.myRenderer.color)))
+			.Select(q => (q.name, look: Array.IndexOf(q.lookColors, q.myRenderer.color)))
 			.Where(q => q.look > 0).Select(q => q.name + " " + looks[q.look]);
 		if (shownLooks.Any()) Console.WriteLine("squares: " + string.Join(", ", shownLooks));
 	}

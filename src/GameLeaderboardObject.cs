@@ -26,10 +26,8 @@ public class GameLeaderboardObject : MonoBehaviour
 
     public void quit()
     {
-        NoodleBackHandler.backHandlerInstance.PopStack();
-        idler.hide();
         game._engine.cancel();
-        stuff.SetActive(false);
+        hide();
         menu.show();
     }
 

@@ -14,9 +14,11 @@ public class cgSquareScript : MonoBehaviour {
 	public Color selectedPieceColor;
 	public Color tookPieceColor;
 
+	// by Look
+	public Color[] lookColors { get { return new[] { startColor, legalMoveToColor, recentMoveColor, checkedPieceColor, selectedPieceColor, tookPieceColor }; } }
+
 	public void setLook(Look look) {
-		Color[] colors = { startColor, legalMoveToColor, recentMoveColor, checkedPieceColor, selectedPieceColor, tookPieceColor };
-		myRenderer.color = colors[(int)look];
+		myRenderer.color = lookColors[(int)look];
 	}
 
 	void OnMouseDown() {
