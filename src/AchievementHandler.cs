@@ -85,12 +85,10 @@ public class AchievementHandler : MonoBehaviour
         
         // Every achievement is registered with Game Center before updateNumComplete reports the
         // total.
-        int counter = 0;
         foreach (var achievement in achievements)
         {
             // lets register our ids with apples game center GameCenterManager
-            GameCenterManager.RegisterAchievement(achievements[counter].appleID);
-            counter++;
+            GameCenterManager.RegisterAchievement(achievement.appleID);
         }
 
         // Each AchievementInfo read its achieved flag from prefs, so the count includes earlier
@@ -338,12 +336,12 @@ public class AchievementHandler : MonoBehaviour
         // 1 and 2 are full.
         for (int i = curPage * pageSize; i < Mathf.Min((curPage * pageSize) + pageSize, achievements.Length); i++)
         {
-            string difficultyText = string.Empty;
+            string numberPadding = string.Empty;
             // Adds a space before single-digit numbers (1 to 9) so their names line up with
             // two-digit ones.
             if((i+1) < 10)
             {
-                difficultyText = " ";
+                numberPadding = " ";
             }
             
             // Checked against saved prefs, not the achieved flag, so the page shows what is
@@ -351,12 +349,12 @@ public class AchievementHandler : MonoBehaviour
             if (System.Convert.ToBoolean(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("achievement_" + achievements[i].appleID, 0)))
             {
                 // Done entries are drawn at 0x66 alpha with a check mark.
-                achievementText.text += "<size=95%><#aaaaaa66><sup>" + (i+1) + "</sup></color> " + difficultyText + "<#F7CF0066>" + achievements[i].name + " √</color></size>\n";
+                achievementText.text += "<size=95%><#aaaaaa66><sup>" + (i+1) + "</sup></color> " + numberPadding + "<#F7CF0066>" + achievements[i].name + " √</color></size>\n";
                 descriptionText.text += "<size=65%><#FFFFFF66>" + achievements[i].desc + "</color></size>\n";
             }
             else
             {
-                achievementText.text += "<size=95%><#aaaaaa><sup>" + (i+1) + "</sup></color> " + difficultyText + achievements[i].name + "</size>\n";
+                achievementText.text += "<size=95%><#aaaaaa><sup>" + (i+1) + "</sup></color> " + numberPadding + achievements[i].name + "</size>\n";
                 descriptionText.text += "<size=65%>" + achievements[i].desc + "</size>\n";
             }
         }
@@ -383,8 +381,7 @@ public class AchievementHandler : MonoBehaviour
 
     void nextPage()
     {
-        // Uses the literal 8, which must stay equal to pageSize.
-        if (curPage * 8 + 8 < achievements.Length)
+        if (curPage * pageSize + pageSize < achievements.Length)
         {
             curPage++;
             this.renderPage();
