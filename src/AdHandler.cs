@@ -43,8 +43,7 @@ public class AdHandler : MonoBehaviour
         // can set up the undo button again later.
         StartCoroutine(checkVideoAvailable());
 
-        string val = string.Empty;
-        ObscuredString undosPer = val;
+        ObscuredString undosPer = string.Empty;
         if (undosPer != string.Empty)
         {
             undosRewardedPerVideo = int.Parse(undosPer);

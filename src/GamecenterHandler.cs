@@ -132,7 +132,6 @@ public class GamecenterHandler : MonoBehaviour
         {
 
             bool success = results.Success;
-            string message = results.Message;
             ArrayList records = results.Records;
 
             if (success)
@@ -379,14 +378,12 @@ public class GamecenterHandler : MonoBehaviour
 
             Debug.Log("OnFriendsListLoadedSuccess");
 
-			int cnt = 0;
 			foreach(string pId in GameCenterManager.FriendsList) {
 				GK_Player p = GameCenterManager.GetPlayerById(pId);
 
                 Debug.Log("Found Friend: " + p.Alias + " / " + p.DisplayName);
 
 				LocalHighscoreListManager.AddNameToFriendsList(p.Alias, p.DisplayName);	
-				cnt++;
             }
 
             friendsListLoaded = true;
@@ -404,7 +401,6 @@ public class GamecenterHandler : MonoBehaviour
             setLoggedIntoGamecenter(true);
 
 			GameCenterManager.RetrieveFriends();
-			string message = "Player auth ID: " + GameCenterManager.Player.Id + "\n" + "Alias: " + GameCenterManager.Player.Alias;
 
             SubmitScores();
 
@@ -427,7 +423,7 @@ public class GamecenterHandler : MonoBehaviour
         int temp;
         temp = ObscuredPrefs.GetInt("longestWeeklyStreak", -1);
         if (temp != -1) {
-            GameCenterManager.ReportScore((long) temp, "weeklyWinStreak");
+            GameCenterManager.ReportScore(temp, "weeklyWinStreak");
         }
         temp = ObscuredPrefs.GetInt("longestWeeklyProStreak", -1);
         if (temp != -1) {

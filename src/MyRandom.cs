@@ -35,8 +35,7 @@ public static class MyRandom
     {
         // ISO weeks: they start Monday and week 1 is the first with four days in the new year; a
         // week that spans New Year keeps one number and one year (ISOWeek.GetYear) for all its days.
-        int weekNum     = System.Globalization.ISOWeek.GetWeekOfYear(DateTime.Now.AddDays(-7 * backWeek));
-        return weekNum;
+        return System.Globalization.ISOWeek.GetWeekOfYear(DateTime.Now.AddDays(-7 * backWeek));
     }
 
     public static string getWeekTitle (int backWeek = 0)

@@ -26,9 +26,7 @@ public class NoodleBackHandler : MonoBehaviour
 
     public BackDelegate PeekBackStack() {
         if (backStack.Count <= 0) { return null; }
-        BackDelegate result = backStack.Peek();
-
-        return result;
+        return backStack.Peek();
     }
 
     public int GetCurrentCount(){

@@ -56,8 +56,6 @@ public class NoodleMoreGamesView : MonoBehaviour {
         foreach(var dir in dirs){
             System.IO.Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, dir));
         }
-        
-        var url = "index.html";
 
         var urls = new string[]{
             "assets/css/style.css",

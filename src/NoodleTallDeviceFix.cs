@@ -6,7 +6,7 @@ public class NoodleTallDeviceFix : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {	 
-		if((float)Screen.height / (float)Screen.width  > 16f / 9f){
+		if((float)Screen.height / Screen.width  > 16f / 9f){
 		cam.CurrentResolutionOverride.autoScaleMode = tk2dCameraResolutionOverride.AutoScaleMode.FitWidth;
 		}
 

@@ -3,13 +3,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GK_Player { public string Id, Alias, DisplayName; }
+public class GK_Player { public string Alias, DisplayName; }
 public class GK_LeaderboardResult : SA.Common.Models.Result { }
 
 public static class GameCenterManager
 {
     public static event Action OnGameCenterViewDismissed;
-    public static GK_Player Player;                                   // nobody signs in to Game Center here
     public static List<string> FriendsList = new List<string>();
     public static readonly List<string> RegisteredAchievements = new List<string>();
     public static readonly Dictionary<string, long> ReportedScores = new Dictionary<string, long>();
