@@ -199,19 +199,19 @@ public class ButtonSlider : MonoBehaviour
             {
                 // Every button goes back to its stored open position, whichever close offset it
                 // used.
-                var closePos = btn.openPos;
+                var openPos = btn.openPos;
 
                 if (buttonIndex == slidableButtons.Length - 1)
                 {
                     LeanTween.cancel(btn.button);
                     // The extra 0.05 s delay means even the first button does not start right
                     // away.
-                    LeanTween.moveLocalX(btn.button, closePos, showTime).setEase(LeanTweenType.easeOutCubic).setDelay(showDelay * buttonIndex + 0.05f).setOnComplete(showDone);
+                    LeanTween.moveLocalX(btn.button, openPos, showTime).setEase(LeanTweenType.easeOutCubic).setDelay(showDelay * buttonIndex + 0.05f).setOnComplete(showDone);
                 }
                 else
                 {
                     LeanTween.cancel(btn.button);
-                    LeanTween.moveLocalX(btn.button, closePos, showTime).setEase(LeanTweenType.easeOutCubic).setDelay(showDelay * buttonIndex + 0.05f);
+                    LeanTween.moveLocalX(btn.button, openPos, showTime).setEase(LeanTweenType.easeOutCubic).setDelay(showDelay * buttonIndex + 0.05f);
                 }
 
                 buttonIndex++;

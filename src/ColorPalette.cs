@@ -266,20 +266,20 @@ public class ColorPalette : MonoBehaviour
             square.tookPieceColor = palettes[curPalette].tookPieceColor;
         }
 
-        foreach (TextMeshPro text in text)
+        foreach (TextMeshPro label in text)
         {
             Color col = palettes[curPalette].textColor;
             // Keeps each text's current alpha so faded text does not reappear; plain UI sprites
             // get full alpha instead.
-            col.a = text.color.a;
-            text.color = col;
+            col.a = label.color.a;
+            label.color = col;
         }
 
-        foreach (TextMeshPro text in invertedText)
+        foreach (TextMeshPro label in invertedText)
         {
             Color col = palettes[curPalette].invertedTextColor;
-            col.a = text.color.a;
-            text.color = col;
+            col.a = label.color.a;
+            label.color = col;
         }
 
         foreach (var render in UI)
@@ -301,19 +301,19 @@ public class ColorPalette : MonoBehaviour
             render.color = col;
         }
 
-        foreach (TextMeshPro text in grid)
+        foreach (TextMeshPro label in grid)
         {
             var p = palettes[curPalette];
             // A transparent grid colour in the image hides the grid labels instead of drawing them
             // invisible.
             if (p.tileGrid.a == 0)
             {
-                text.gameObject.SetActive(false);
+                label.gameObject.SetActive(false);
             }
             else
             {
-                text.gameObject.SetActive(true);
-                text.color = palettes[curPalette].tileGrid;
+                label.gameObject.SetActive(true);
+                label.color = palettes[curPalette].tileGrid;
             }
         }
     }

@@ -9,7 +9,7 @@ using GooglePlayGames.BasicApi;
 
 
 public class NoodleGPGSHandler : MonoBehaviour{
-	private static bool authenticationChange = false;
+	private static bool lastAuthenticated = false;
 	public static string autoSignInPref = "Auto Sign-In";
 
 	public const string LEADERBOARD_NORMAL_ID = "[LEADERBOARD_NORMAL_ID]";
@@ -52,7 +52,7 @@ public class NoodleGPGSHandler : MonoBehaviour{
 
 	public static void OpenGooglePlaySignIn(){
 		Activate();
-		authenticationChange = Social.localUser.authenticated;
+		lastAuthenticated = Social.localUser.authenticated;
 		
 		if (Social.localUser.authenticated) {
 			Debug.Log("Signing Out!");
@@ -141,15 +141,15 @@ public class NoodleGPGSHandler : MonoBehaviour{
 
 	private void Update(){
 
-		if(Social.localUser.authenticated && Social.localUser.authenticated != authenticationChange){
-			authenticationChange = true;
+		if(Social.localUser.authenticated && Social.localUser.authenticated != lastAuthenticated){
+			lastAuthenticated = true;
 			button.ShowLeaderBoardsIcon();
 
 
 			
 			GamecenterHandler.instance.setLoggedIntoGamecenter(true);
-		}else if(Social.localUser.authenticated != authenticationChange){
-			authenticationChange = false;
+		}else if(Social.localUser.authenticated != lastAuthenticated){
+			lastAuthenticated = false;
 
 			if (ShouldAutoLogin ()) {
 				DontAutoSignIn ();

@@ -158,9 +158,9 @@ public class TutorialManager : MonoBehaviour {
 		indicator.gameObject.SetActive(true);
 		if (modeName.text == "ranked") {
 			indicator.transform.localPosition = indicator.transform.localPosition.MoveXTo(rankingTutorialBitX);
-			int undosTutorial = ObscuredPrefs.GetInt("seenRankedTutorialBefore",0);
+			int seenTutorial = ObscuredPrefs.GetInt("seenRankedTutorialBefore",0);
 			int myRank = ObscuredPrefs.GetInt("playerRank",-999);
-			if (undosTutorial == 0 && myRank != -999) {
+			if (seenTutorial == 0 && myRank != -999) {
 				showModeTutorial();
 			} else {
 				showUndosTutorial();
@@ -168,8 +168,8 @@ public class TutorialManager : MonoBehaviour {
 			}
 		} else if (modeName.text == "daily") {
 			indicator.transform.localPosition = indicator.transform.localPosition.MoveXTo(dailyTutorialBitX);
-			int undosTutorial = ObscuredPrefs.GetInt("seenDailyTutorialBefore",0);
-			if (undosTutorial == 0) {
+			int seenTutorial = ObscuredPrefs.GetInt("seenDailyTutorialBefore",0);
+			if (seenTutorial == 0) {
 				showModeTutorial();
 			} else {
 				showUndosTutorial();
@@ -177,9 +177,9 @@ public class TutorialManager : MonoBehaviour {
 			}
 		} else if (modeName.text == "weekly") {
 			indicator.transform.localPosition = indicator.transform.localPosition.MoveXTo(weeklyTutorialBitX);
-			int undosTutorial = ObscuredPrefs.GetInt("seenWeeklyTutorialBefore",0);
-			Debug.Log("seen" + undosTutorial);
-			if (undosTutorial == 0) {
+			int seenTutorial = ObscuredPrefs.GetInt("seenWeeklyTutorialBefore",0);
+			Debug.Log("seen" + seenTutorial);
+			if (seenTutorial == 0) {
 				showModeTutorial();
 			} else {
 				showUndosTutorial();
@@ -187,8 +187,8 @@ public class TutorialManager : MonoBehaviour {
 			}
 		} else if (modeName.text == "freeplay") {
 			indicator.transform.localPosition = indicator.transform.localPosition.MoveXTo(freeplayTutorialBitX);
-			int undosTutorial = ObscuredPrefs.GetInt("seenFreeplayTutorialBefore",0);
-			if (undosTutorial == 0) {
+			int seenTutorial = ObscuredPrefs.GetInt("seenFreeplayTutorialBefore",0);
+			if (seenTutorial == 0) {
 				showModeTutorial();
 			} else {
 				showUndosTutorial();

@@ -6,7 +6,7 @@ namespace IxnoNia
 {
     public class PrivacyButton : MonoBehaviour
     {
-        private bool ifPopupShown;
+        private bool popupShown;
         private GameObject GDPR;
         private GameObject Haptics;
 
@@ -19,7 +19,7 @@ namespace IxnoNia
 
 		public bool IsPopupDisappear()
 		{
-            return !ifPopupShown;
+            return !popupShown;
 		}
 
 
@@ -32,7 +32,7 @@ namespace IxnoNia
 		{
             // GameObject.Find returns null when no active object has this name, so GetComponent
             // would then throw.
-            ifPopupShown = true;
+            popupShown = true;
             GDPR = GameObject.Find("GDPR");
             GDPR.GetComponent<Collider>().enabled = false;
             Debug.Log("[PrivacyButton] showGdprPopup () -- Privacy button should be Inactive now ");
@@ -66,7 +66,7 @@ namespace IxnoNia
 			// Runs after the player answers: the news session gets the inverse of the consent
 			// flag, ironSource the flag itself.
 			GdprConsentPopupWindow.Show((bool trackingAllowed) => {
-                ifPopupShown = false;
+                popupShown = false;
 
                 NoodleNewsClient.StartSession ("google", !trackingAllowed);
 
