@@ -15,7 +15,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J14_Purchases()
+	public void Purchases()
 	{
 		Play.Start();
 		Assert.Contains("$2.99", Play.Text("unlock"));
@@ -37,7 +37,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J15_AdsAndAnalytics()
+	public void AdsAndAnalytics()
 	{
 		Play.Start();
 		Play.Do("tap options", "wait 1");
@@ -62,7 +62,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J16_Options()
+	public void Options()
 	{
 		Play.Start();
 		var theme = Camera.main.backgroundColor;
@@ -90,7 +90,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J17_Tutorials()
+	public void Tutorials()
 	{
 		Play.Start();
 		Play.Do("wait 3", "tap ranked", "wait 2");
@@ -114,7 +114,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J18_NewsAndMoreGames()
+	public void NewsAndMoreGames()
 	{
 		Play.Start();
 		Assert.True(Play.Said("[news] overlay shown") && Play.Said("[news] creative shown"));
@@ -140,7 +140,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J19_ShareResult()
+	public void ShareResult()
 	{
 		Play.Start();
 		Ranked();
@@ -153,7 +153,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J20_Issue5_ChatVotesEachTurn()
+	public void ChatVotesEachTurn()
 	{
 		Play.Start();
 		Play.Do("wait 3", "tap ranked");
@@ -178,7 +178,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void J21_SmallParts()
+	public void SmallParts()
 	{
 		Play.Start();
 		Play.Do("wait 6");
@@ -205,7 +205,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void Issue5_ColourAfterPrivacyPopup()
+	public void ColourAfterPrivacyPopup()
 	{
 		Play.Start(gdpr: true);
 		Play.Do("consent yes", "tap options", "wait 1", "tap GDPR");

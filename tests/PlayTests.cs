@@ -37,7 +37,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J1_FirstLaunchQuiz()
+	public void FirstLaunchQuiz()
 	{
 		Play.Start(firstLaunch: true);
 		Assert.True(Play.On("question"));
@@ -56,7 +56,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J2_PrivacyConsent()
+	public void PrivacyConsent()
 	{
 		Play.Start(gdpr: true);
 		Assert.True(Play.Said("[privacy] consent popup shown") && Play.On("GDPR"));
@@ -74,7 +74,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J3_StartMode()
+	public void StartMode()
 	{
 		Play.Start();
 		Play.Do("tap ranked");
@@ -97,7 +97,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J4_MovesByTouch()
+	public void MovesByTouch()
 	{
 		var b = Mode("ranked");
 		var move = Play.SafeMove();
@@ -122,7 +122,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J5_GameOverScreen()
+	public void GameOverScreen()
 	{
 		foreach (string mode in new[] { "ranked", "daily" })
 		{
@@ -145,7 +145,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J6_UndoAndVideos()
+	public void UndoAndVideos()
 	{
 		var b = Mode("ranked");
 		Opening();
@@ -167,7 +167,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J7_Surrender()
+	public void Surrender()
 	{
 		Mode("ranked");
 		Play.PlayAnyMove();

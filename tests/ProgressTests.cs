@@ -44,9 +44,8 @@ public class ProgressTests
 
 	static void Surrender() { Play.Do("tap menu", "tap surrender", "wait 5"); }
 
-	// J8
 	[Fact]
-	public void J8_RanksAndDifficulty()
+	public void RanksAndDifficulty()
 	{
 		Start();
 		Mode("ranked");
@@ -73,9 +72,8 @@ public class ProgressTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// J9
 	[Fact]
-	public void J9_DailyAndWeeklyBoards()
+	public void DailyAndWeeklyBoards()
 	{
 		var boards = new List<sbyte[]>();
 		for (int i = 0; i < 2; i++)
@@ -114,9 +112,9 @@ public class ProgressTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// J10: eleven other players on today's daily board; the friends button is hidden by the game, so its message is sent
+	// eleven other players on today's daily board; the friends button is hidden by the game, so its message is sent
 	[Fact]
-	public void J10_Leaderboards()
+	public void Leaderboards()
 	{
 		Start();
 		string seed = MyRandom.getDailySeed().ToString();
@@ -157,9 +155,8 @@ public class ProgressTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// J11
 	[Fact]
-	public void J11_GameMenuAndBackKey()
+	public void GameMenuAndBackKey()
 	{
 		Start();
 		Play.Do("back");
@@ -190,9 +187,9 @@ public class ProgressTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// J12: six daily wins in a row before today
+	// six daily wins in a row before today
 	[Fact]
-	public void J12_Achievements()
+	public void Achievements()
 	{
 		Start();
 		Play.Do("tap playgames", "wait 1");
@@ -225,9 +222,8 @@ public class ProgressTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// J13
 	[Fact]
-	public void J13_PlayGamesSignIn()
+	public void PlayGamesSignIn()
 	{
 		Start();
 		Assert.True(Play.Said("[signin] signed in as") && Play.On("leaderboards icon") && !Play.On("sign in icon"));

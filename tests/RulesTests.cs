@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J4: the chess core's rules and the computer player, on positions like "Ke1" (capitals white, "." empty).
+// the chess core's rules and the computer player, on positions like "Ke1" (capitals white, "." empty).
 public class RulesTests
 {
 	static cgBoard Position(bool whiteToMove, params string[] pieces)

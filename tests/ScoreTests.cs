@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J10: the local score lists, their saving, and the cloud leaderboard's pages.
+// the local score lists, their saving, and the cloud leaderboard's pages.
 public class ScoreTests
 {
 	static LocalHighscoreList List(int max, bool higherIsBetter, bool multiple = false, bool oneSubmission = false)
